@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace GarnoNo
+{
+    public class ObjectPoolerCleaner : MonoBehaviour
+    {
+        void Awake()
+        {
+            ObjectPooler.CallAllPooledObjects(); 
+        }
+    }
+}

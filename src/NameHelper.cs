@@ -1,0 +1,310 @@
+using UnityEngine;
+using GarnoNo;
+
+public static class NameHelper
+{
+  public static string GetNameExcept(System.Collections.Generic.List<string> except)
+  {
+    return GetNameExcept(except.ToArray());
+  }
+
+  public static string GetNameExcept(params string[] except)
+  {
+    var name = AllNames.GetRandomDistinct(except, 50);
+    return RandomizeCases(name);
+  }
+
+  private static string RandomizeCases(string name)
+  {
+    float randomChange = Random.Range(0f, 1f);
+    if (randomChange > 0.5f)
+    {
+      if (randomChange > 0.9f)
+      {
+        // aLtErNaTe CaSeS
+        name = AlternateCases(name);
+      }
+      else if (randomChange > 0.7f)
+      {
+        // all lower case
+        name = name.ToLower();
+      }
+      else
+      {
+        // all capital
+        name = name.ToUpper();
+      }
+    }
+    return name;
+  }
+
+  private static string AlternateCases(string name)
+  {
+    var letters = name.ToCharArray();
+    name = string.Empty;
+    for (int i = 0; i < letters.Length; i++)
+    {
+      string temp = letters[i].ToString();
+      name += i % 2 != 1 ? temp.ToLower() : temp.ToUpper();
+    }
+    return name;
+  }
+
+  #region Names
+
+  public static string[] AllNames =
+  {
+    "Lavada",
+    "Anastasia",
+    "Jackeline",
+    "Olive",
+    "Florida",
+    "Jeremiah",
+    "Jerald",
+    "Germaine",
+    "Ulrike",
+    "Alina",
+    "Elden",
+    "Mamie",
+    "Tiffaney",
+    "Clotilde",
+    "Bobby",
+    "Angel",
+    "Barton",
+    "Vennie",
+    "Alissa",
+    "Efrain",
+    "Sigrid",
+    "Delilah",
+    "Tomiko",
+    "Rachele",
+    "Illa",
+    "Sherril",
+    "Zita",
+    "Elda",
+    "Mario",
+    "Deena",
+    "Concepcion",
+    "Isidra",
+    "Daren",
+    "Wonda",
+    "India",
+    "Lauryn",
+    "Sandi",
+    "Leslee",
+    "Erin",
+    "Margareta",
+    "Celesta",
+    "Delaine",
+    "Karena",
+    "Cheryle",
+    "Emilee",
+    "Evalyn",
+    "Broderick",
+    "Evon",
+    "Zachariah",
+    "Mana",
+    "Waylon",
+    "Jacinta",
+    "Margaret",
+    "Arletta",
+    "Olinda",
+    "Laquita",
+    "Jean",
+    "Dorothea",
+    "Vivian",
+    "Sima",
+    "Marilou",
+    "Onita",
+    "Malcolm",
+    "Breanna",
+    "Katherine",
+    "Issac",
+    "Mazie",
+    "Denisse",
+    "Juliana",
+    "Noah",
+    "Jena",
+    "Winter",
+    "Fabiola",
+    "Brigette",
+    "Levi",
+    "Athena",
+    "Demetrius",
+    "Letha",
+    "Gussie",
+    "Eartha",
+    "Minh",
+    "Raguel",
+    "Dillon",
+    "Yvonne",
+    "Clayton",
+    "Shelia",
+    "Shemika",
+    "Tiffani",
+    "Miesha",
+    "Jeniffer",
+    "Nery",
+    "Sebastian",
+    "Felicitas",
+    "Kanisha",
+    "Charles",
+    "Tequila",
+    "Kristin",
+    "Mina",
+    "Ruthe",
+    "Moriah",
+    "Shanell",
+    "Bernie",
+    "Sonny",
+    "Margene",
+    "Loyce",
+    "Shantelle",
+    "Carmen",
+    "Cherrie",
+    "Ricki",
+    "Magan",
+    "Paula",
+    "Soledad",
+    "Lida",
+    "Ermelinda",
+    "Efren",
+    "Heidy",
+    "Errol",
+    "Bruna",
+    "Truman",
+    "Shin",
+    "Delora",
+    "Altagracia",
+    "Alanna",
+    "Catina",
+    "Mitchel",
+    "Willetta",
+    "Stephenie",
+    "Jenice",
+    "Asia",
+    "Nikia",
+    "Victoria",
+    "Stefan",
+    "Sharri",
+    "Duncan",
+    "Lavera",
+    "Roxanna",
+    "Sharyl",
+    "Young",
+    "Lexie",
+    "Mariam",
+    "Chanelle",
+    "Trula",
+    "Erich",
+    "Abraham",
+    "Noel",
+    "Derek",
+    "Arden",
+    "Ara",
+    "Jeri",
+    "Rachel",
+    "Evette",
+    "Margie",
+    "Chris",
+    "Shelton",
+    "Marlon",
+    "Meaghan",
+    "Luba",
+    "Shameka",
+    "Quiana",
+    "Ta",
+    "Tyisha",
+    "Iris",
+    "Rachell",
+    "Wendell",
+    "Angeline",
+    "Loni",
+    "Eufemia",
+    "Dallas",
+    "Fidel",
+    "Carrie",
+    "Sybil",
+    "Sherell",
+    "Jani",
+    "Reyna",
+    "Roberta",
+    "Season",
+    "Jose",
+    "Lakeshia",
+    "Sol",
+    "Emilia",
+    "Katharyn",
+    "Fermina",
+    "Charolette",
+    "Max",
+    "Jenny",
+    "Bradley",
+    "Chantelle",
+    "Pamelia",
+    "Dolores",
+    "Zachery",
+    "Lavina",
+    "Reanna",
+    "Lemuel",
+    "Olene",
+    "Frances",
+    "Vicente",
+    "Bertram",
+    "Un",
+    "Sheena",
+    "Mitchell",
+    "Shawana",
+    "Sommer",
+    "Donetta",
+    "Carmella",
+    "Ami",
+    "Jamar",
+    "Man",
+    "Tessie",
+    "Lakiesha",
+    "Mistie",
+    "Markita",
+    "Caroyln",
+    "German",
+    "Claribel",
+    "Cordelia",
+    "Chantel",
+    "Willard",
+    "Elna",
+    "Lottie",
+    "Micah",
+    "Coy",
+    "Sona",
+    "Fausto",
+    "Ashlea",
+    "Machelle",
+    "Gerald",
+    "Griselda",
+    "Barrett",
+    "Dale",
+    "Jesse",
+    "Cristin",
+    "Myriam",
+    "Ardell",
+    "Anya",
+    "Joshua",
+    "Valene",
+    "Eunice",
+    "Dannielle",
+    "Sherry",
+    "Taylor",
+    "Sharon",
+    "Elba",
+    "Emilio",
+    "Deshawn",
+    "Chia",
+    "Shona",
+    "Jacklyn",
+    "Saturnina",
+    "Deidre",
+    "Coralie"
+  };
+
+  #endregion
+}

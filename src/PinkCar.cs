@@ -1,0 +1,4 @@
+public class PinkCar : Car
+{
+  public override CarTypes CarType => CarTypes.PinkCar;
+}

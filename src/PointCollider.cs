@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class PointCollider : MonoBehaviour
+{
+  public PointIndexText PointIndex;
+
+  public bool IsSortChanger;
+}
