@@ -10,13 +10,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 #pragma warning disable CS0618
-public enum ThrowComment
-{
-    Good,
-    Great,
-    Perfect
-}
-
 public class ThrowCommentHandler : MonoSingleton<ThrowCommentHandler>
 {
     [SerializeField] private Text perfectText;

@@ -21,7 +21,7 @@ public enum ADType { NORMAL_1, NORMAL_2, NATIVE_1, NATIVE_2, NATIVE_MUL, BANNER,
 /// Name : SDKType
 /// Desc: Types of release mode. if ad type exist then each build need 2 delievreables
 /// </summary>
-public enum SDKType { NORMAL, DEMO, AD };
+public enum SDKType { NORMAL, DEMO, AD, Debug };
 
 public enum AudioTypes
 {
@@ -142,9 +142,3 @@ public enum ControlTypes
     Slingshot, TouchDrift
 }
 
-public enum MarketItemState
-{
-    Locked,
-    Selected,
-    Unlocked
-}

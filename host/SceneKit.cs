@@ -1,0 +1,159 @@
+// Helpers for building scene objects the way a Unity scene file holds them: objects, components,
+// serialized fields set by name, blank placeholder art, and fresh children for unset references.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using GarnoNo.ObstacleSystem;
+using Object = UnityEngine.Object;
+
+public static class SceneKit
+{
+    const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+    // A new object; a UI object (with a RectTransform) when it is made under one, or when ui is set.
+    public static GameObject Obj(string name, Component parent = null, bool ui = false)
+    {
+        ui |= parent != null && parent.transform is RectTransform;
+        var go = ui ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
+        if (parent != null) go.transform.SetParent(parent.transform, false);
+        return go;
+    }
+
+    public static GameObject Obj(string name, GameObject parent, bool ui = false) => Obj(name, parent.transform, ui);
+
+    // A new child object holding a T, its unset references filled.
+    public static T Make<T>(Component parent, string name = null) where T : Component =>
+        (T)Add(Obj(name ?? typeof(T).Name, parent, IsUI(typeof(T))), typeof(T));
+
+    public static T Make<T>(GameObject parent, string name = null) where T : Component => Make<T>(parent.transform, name);
+
+    // Adds a component of the type (with what it needs to work) and fills its unset references.
+    public static Component Add(GameObject go, Type type, int depth = 0)
+    {
+        return Prepare(go.GetComponent(type) ?? go.AddComponent(type), depth);
+    }
+
+    public static T Add<T>(GameObject go) where T : Component => (T)Add(go, typeof(T));
+    public static T Add<T>(Component c) where T : Component => (T)Add(c.gameObject, typeof(T));
+
+    public static bool IsUI(Type t) => typeof(Graphic).IsAssignableFrom(t) || typeof(Selectable).IsAssignableFrom(t)
+        || typeof(CanvasGroup).IsAssignableFrom(t) || typeof(ScrollRect).IsAssignableFrom(t);
+
+    // Components a script finds on its own object (GetComponent) and so needs beside it.
+    static readonly Dictionary<Type, Type[]> Needs = new Dictionary<Type, Type[]>
+    {
+        [typeof(Car)] = new[] { typeof(SpriteRenderer), typeof(Rigidbody2D), typeof(CircleCollider2D) },
+        [typeof(Rope)] = new[] { typeof(SpriteRenderer) },
+        [typeof(Pin)] = new[] { typeof(SpriteRenderer) },
+        [typeof(PinJoint)] = new[] { typeof(Rigidbody2D), typeof(HingeJoint2D) },
+        [typeof(RubyItem)] = new[] { typeof(SpriteRenderer), typeof(Animator), typeof(CircleCollider2D) },
+        [typeof(WheelTrail)] = new[] { typeof(TrailRenderer) },
+        [typeof(SoundObject)] = new[] { typeof(AudioSource) },
+        [typeof(PerfectText)] = new[] { typeof(Text) },
+        [typeof(PerfectLightHandler)] = new[] { typeof(Image) },
+        [typeof(SpeedParticle)] = new[] { typeof(ParticleSystem) },
+        [typeof(DailyRewardButton)] = new[] { typeof(Animator) },
+        [typeof(MarketCarItem)] = new[] { typeof(Button) },
+        [typeof(MarketHandler)] = new[] { typeof(ScrollRect) },
+        [typeof(PointIndexText)] = new[] { typeof(TMPro.TextMeshPro) },
+        [typeof(HighScoreLine)] = new[] { typeof(SpriteRenderer) },
+    };
+
+    // Adds what the component needs beside it, then fills its unset references.
+    public static Component Prepare(Component c, int depth = 0)
+    {
+        var go = c.gameObject;
+        foreach (var kv in Needs)
+            if (kv.Key.IsInstanceOfType(c)) foreach (var t in kv.Value) if (go.GetComponent(t) == null) Prepare(go.AddComponent(t), depth);
+        if (new[] { typeof(EndGameScript), typeof(EndRaceScript), typeof(ContinuePanel), typeof(Tutorial), typeof(StartMenu),
+                typeof(GarnoNo.CustomConsentDialog.CustomConsentDialogPageHandler) }.Contains(c.GetType()) && go.GetComponent<CanvasGroup>() == null)
+            go.AddComponent<CanvasGroup>();
+        if (c is ParticleSystem && go.GetComponent<ParticleSystemRenderer>() == null) go.AddComponent<ParticleSystemRenderer>();
+        if (c is Selectable s && s.targetGraphic == null) s.targetGraphic = go.GetComponent<Graphic>() ?? go.AddComponent<Image>();
+        Fill(c, depth);
+        return c;
+    }
+
+    // Sets fields or properties by name: Set(obj, "name", value, "name2", value2, ...).
+    public static T Set<T>(T target, params object[] pairs)
+    {
+        for (int i = 0; i < pairs.Length; i += 2)
+        {
+            string name = (string)pairs[i];
+            FieldInfo f = null; PropertyInfo p = null;
+            for (var t = target.GetType(); t != null && f == null && p == null; t = t.BaseType)
+            {
+                f = t.GetField(name, All | BindingFlags.DeclaredOnly);
+                p = f == null ? t.GetProperty(name, All | BindingFlags.DeclaredOnly) : null;
+            }
+            if (f != null) f.SetValue(target, pairs[i + 1]);
+            else if (p != null) p.SetValue(target, pairs[i + 1]);
+            else throw new MissingMemberException(target.GetType().Name, name);
+        }
+        return target;
+    }
+
+    public static object Get(object target, string name)
+    {
+        for (var t = target.GetType(); t != null; t = t.BaseType)
+        {
+            var f = t.GetField(name, All | BindingFlags.DeclaredOnly);
+            if (f != null) return f.GetValue(target);
+        }
+        throw new MissingMemberException(target.GetType().Name, name);
+    }
+
+    // A blank asset (sprite, clip, mixer group, material, font) as placeholder art.
+    public static T Blank<T>(string name) where T : Object
+    {
+        var a = (T)Activator.CreateInstance(typeof(T), true);
+        a.name = name;
+        return a;
+    }
+
+    public static ScriptableObject Asset(Type type) => (ScriptableObject)Fill(ScriptableObject.CreateInstance(type), null, 0);
+    public static T Asset<T>() where T : ScriptableObject => (T)Asset(typeof(T));
+
+    // Fills the object's unset serialized fields (public or [SerializeField], not hidden): a fresh
+    // child for a component or GameObject, blank art, empty lists and strings, new plain data.
+    public static T Fill<T>(T o, int depth = 0) where T : Component => (T)Fill(o, o.gameObject, depth);
+
+    static object Fill(object o, GameObject owner, int depth)
+    {
+        for (var t = o.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+            foreach (var f in t.GetFields(All | BindingFlags.DeclaredOnly))
+            {
+                if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsInitOnly || f.IsDefined(typeof(HideInInspector))
+                    || f.IsDefined(typeof(NonSerializedAttribute)) || f.GetValue(o) != null) continue;
+                var v = Fresh(f.FieldType, owner, f.Name, depth);
+                if (v != null) f.SetValue(o, v);
+            }
+        return o;
+    }
+
+    static object Fresh(Type type, GameObject owner, string name, int depth)
+    {
+        if (type == typeof(string)) return "";
+        if (typeof(Delegate).IsAssignableFrom(type)) return null;
+        if (owner != null && type == typeof(GameObject)) return Obj(name, owner);
+        if (owner != null && typeof(Component).IsAssignableFrom(type))
+        {
+            if (type.IsAbstract || depth > 4 || typeof(GarnoNo.Popup.PopupBase).IsAssignableFrom(type) || type.GetProperty("Instance", BindingFlags.Static | BindingFlags.Public | BindingFlags.FlattenHierarchy) != null) return null;
+            if (type == typeof(Transform) || type == typeof(RectTransform)) return Obj(name, owner, type == typeof(RectTransform)).transform;
+            return Add(Obj(name, owner, IsUI(type)), type, depth + 1);
+        }
+        if (type == typeof(Sprite) || type == typeof(AudioClip) || type == typeof(Material) || type == typeof(UnityEngine.Audio.AudioMixerGroup)
+            || type == typeof(TMPro.TMP_FontAsset)) return Blank(type, name);
+        if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
+        if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
+        if (type.IsClass && !typeof(Object).IsAssignableFrom(type) && type.IsDefined(typeof(SerializableAttribute), false)
+            && type.GetConstructor(Type.EmptyTypes) != null) return Fill(Activator.CreateInstance(type), owner, depth);
+        return null;
+    }
+
+    static Object Blank(Type type, string name) =>
+        (Object)typeof(SceneKit).GetMethod(nameof(Blank), new[] { typeof(string) }).MakeGenericMethod(type).Invoke(null, new object[] { name });
+}

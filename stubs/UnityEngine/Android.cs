@@ -1,0 +1,70 @@
+// Plain stand-in for part of the Unity engine: AndroidJavaClass/AndroidJavaObject, standing in for the
+// Android activity that hosts the channel ad SDK. Calls on the activity are recorded; UChannel answers
+// Channel; a rewarded-ad show answers back like the Java side's UnitySendMessage("SDKManager", "onAdClick", id).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class AndroidJavaObject : IDisposable
+    {
+        /// <summary>What the activity's UChannel answers.</summary>
+        public static string Channel = "oppo";
+        /// <summary>The method names called on the activity, in order.</summary>
+        public static readonly List<string> Calls = new List<string>();
+
+        readonly string className;
+        readonly bool activity;
+
+        public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+        AndroidJavaObject(string className, bool activity) { this.className = className; this.activity = activity; }
+
+        internal static void Clear() { Channel = "oppo"; Calls.Clear(); }
+
+        public void Call(string methodName, params object[] args) => Answer(methodName, args);
+        public ReturnType Call<ReturnType>(string methodName, params object[] args)
+        {
+            var r = Answer(methodName, args);
+            return r is ReturnType t ? t : default;
+        }
+        public void CallStatic(string methodName, params object[] args) { }
+        public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) => default;
+        public FieldType Get<FieldType>(string fieldName) => default;
+        public void Set<FieldType>(string fieldName, FieldType val) { }
+        public FieldType GetStatic<FieldType>(string fieldName)
+        {
+            if (className == "com.unity3d.player.UnityPlayer" && fieldName == "currentActivity" && typeof(FieldType) == typeof(AndroidJavaObject))
+                return (FieldType)(object)new AndroidJavaObject("android.app.Activity", true);
+            return default;
+        }
+        public void SetStatic<FieldType>(string fieldName, FieldType val) { }
+        public void Dispose() { }
+
+        object Answer(string methodName, object[] args)
+        {
+            if (!activity) return null;
+            Calls.Add(methodName);
+            switch (methodName)
+            {
+                case "UChannel": return Channel;
+                case "UShowReward": UnitySendMessage("SDKManager", "onAdClick", args.Length > 0 ? args[0]?.ToString() : "101"); break;
+            }
+            return null;
+        }
+
+        // As the Java side's UnityPlayer.UnitySendMessage: the named object, else the object with the component of that name.
+        static void UnitySendMessage(string objectName, string methodName, string message)
+        {
+            var go = GameObject.Find(objectName)
+                ?? Engine.behaviours.FirstOrDefault(b => b.alive && b.GetType().Name == objectName && b.gameObject.activeInHierarchy)?.gameObject;
+            if (go != null) go.SendMessage(methodName, message, SendMessageOptions.DontRequireReceiver);
+        }
+    }
+
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className) : base(className) { }
+    }
+
+}

@@ -1,0 +1,305 @@
+// Plain stand-in for part of the Unity engine: the least 2D physics that lets a car drive —
+// bodies moved by velocity, hinge joints that keep their distance, circle/box overlap messages, layers.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
+    public enum ForceMode2D { Force = 0, Impulse = 1 }
+
+    public struct LayerMask
+    {
+        // Unity's built-in layers and the layers this game's scripts name.
+        static readonly string[] names = new string[32];
+        static LayerMask()
+        {
+            names[0] = "Default"; names[1] = "TransparentFX"; names[2] = "Ignore Raycast"; names[4] = "Water"; names[5] = "UI";
+            names[8] = "Car"; names[9] = "OverCar"; names[10] = "DeathCar"; names[11] = "AIFlingGuide";
+            names[12] = "AIReleaseGuide"; names[13] = "AIEarlyReleaseGuide"; names[14] = "Road"; names[15] = "OverRoad";
+        }
+        int m_Mask;
+        public int value { get => m_Mask; set => m_Mask = value; }
+        public static implicit operator int(LayerMask m) => m.m_Mask;
+        public static implicit operator LayerMask(int i) => new LayerMask { m_Mask = i };
+        public static int NameToLayer(string layerName) => Array.IndexOf(names, layerName);
+        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
+        public static int GetMask(params string[] layerNames)
+        {
+            int m = 0;
+            foreach (var n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; }
+            return m;
+        }
+    }
+
+    public class Rigidbody2D : Component
+    {
+        public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
+        public Vector2 velocity;
+        public float angularVelocity;
+        public float mass = 1f, drag, angularDrag = 0.05f, gravityScale = 1f;
+        public bool simulated = true, freezeRotation, useFullKinematicContacts;
+        [NonSerialized] internal Vector2? movePosition;
+        [NonSerialized] internal float? moveRotation;
+
+        public Rigidbody2D() { Physics2D.bodies.Add(this); }
+        public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
+        public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
+        public float rotation { get => transform.eulerAngles.z; set => transform.rotation = Quaternion.Euler(0, 0, value); }
+        public void AddForce(Vector2 f) => AddForce(f, ForceMode2D.Force);
+        // Approximation: both modes change the velocity at once by force / mass (Unity's Force mode spreads it over a step).
+        public void AddForce(Vector2 f, ForceMode2D mode) { if (bodyType == RigidbodyType2D.Dynamic) velocity += f / mass; }
+        public void MovePosition(Vector2 p) => movePosition = p;
+        public void MoveRotation(float angle) => moveRotation = angle;
+        internal bool Moves => alive && simulated && bodyType != RigidbodyType2D.Static && gameObject.activeInHierarchy;
+    }
+
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity, angularVelocity;
+        public bool isKinematic;
+    }
+
+    public abstract class Collider2D : Behaviour
+    {
+        public bool isTrigger, usedByEffector;
+        public Vector2 offset;
+        protected Collider2D() { Physics2D.colliders.Add(this); }
+        public Rigidbody2D attachedRigidbody => gameObject?.GetComponentInParent<Rigidbody2D>(true);
+        public bool OverlapPoint(Vector2 point) { Prepare(); return Overlaps(new Circle(point, 0f)); }
+        internal bool Active => alive && m_Enabled && gameObject.activeInHierarchy;
+        internal Vector2 Center => transform.TransformPoint(offset);
+        [NonSerialized] internal Vector2 wc;
+        [NonSerialized] internal float br;
+        internal abstract void Prepare(); // world shape for this step
+        internal abstract bool Overlaps(Circle c);
+        internal abstract bool Overlaps(Box b);
+        internal abstract bool Overlaps(Collider2D other);
+    }
+
+    internal struct Circle { public Vector2 c; public float r; public Circle(Vector2 c, float r) { this.c = c; this.r = r; } }
+    internal struct Box { public Vector2 c, ux, uy; public float hx, hy; }
+
+    public class CircleCollider2D : Collider2D
+    {
+        public float radius = 0.5f;
+        [NonSerialized] Circle Shape;
+        internal override void Prepare() { var s = transform.lossyScale; Shape = new Circle(Center, radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y))); wc = Shape.c; br = Shape.r; }
+        internal override bool Overlaps(Circle o) { var c = Shape; float r = c.r + o.r; return (c.c - o.c).sqrMagnitude < r * r; }
+        internal override bool Overlaps(Box b) => Physics2D.CircleBox(Shape, b);
+        internal override bool Overlaps(Collider2D other) => other.Overlaps(Shape);
+    }
+
+    public class BoxCollider2D : Collider2D
+    {
+        public Vector2 size = Vector2.one;
+        [NonSerialized] Box Shape;
+        internal override void Prepare()
+        {
+            var s = transform.lossyScale; var r = transform.rotation;
+            Shape = new Box { c = Center, ux = ((Vector2)(r * Vector3.right)).normalized, uy = ((Vector2)(r * Vector3.up)).normalized, hx = size.x * Math.Abs(s.x) / 2f, hy = size.y * Math.Abs(s.y) / 2f };
+            wc = Shape.c; br = (float)Math.Sqrt(Shape.hx * Shape.hx + Shape.hy * Shape.hy);
+        }
+        internal override bool Overlaps(Circle c) => Physics2D.CircleBox(c, Shape);
+        internal override bool Overlaps(Box b) => Physics2D.BoxBox(Shape, b);
+        internal override bool Overlaps(Collider2D other) => other.Overlaps(Shape);
+    }
+
+    public abstract class Joint2D : Behaviour
+    {
+        [NonSerialized] internal bool configured;
+        [NonSerialized] internal float distance;
+        Rigidbody2D m_ConnectedBody;
+        public bool enableCollision, autoConfigureConnectedAnchor = true;
+        protected Joint2D() { Physics2D.joints.Add(this); }
+        public Rigidbody2D connectedBody { get => m_ConnectedBody; set { m_ConnectedBody = value; configured = false; } }
+        public Rigidbody2D attachedRigidbody => GetComponent<Rigidbody2D>();
+    }
+
+    public abstract class AnchoredJoint2D : Joint2D
+    {
+        public Vector2 anchor, connectedAnchor;
+    }
+
+    /// <summary>Keeps the connected body at the distance it had when connected, so it swings round this point.</summary>
+    public class HingeJoint2D : AnchoredJoint2D
+    {
+    }
+
+    public class Collision2D
+    {
+        public Collider2D collider { get; internal set; }
+        public Collider2D otherCollider { get; internal set; }
+        public Rigidbody2D rigidbody { get; internal set; }
+        public Rigidbody2D otherRigidbody { get; internal set; }
+        public Vector2 relativeVelocity { get; internal set; }
+        public GameObject gameObject => collider?.gameObject;
+        public Transform transform => collider?.transform;
+    }
+
+    public static class Physics2D
+    {
+        internal static readonly List<Rigidbody2D> bodies = new List<Rigidbody2D>();
+        internal static readonly List<Collider2D> colliders = new List<Collider2D>();
+        internal static readonly List<Joint2D> joints = new List<Joint2D>();
+        static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
+        static readonly bool[,] ignored = new bool[32, 32];
+        public const int DefaultRaycastLayers = ~(1 << 2), AllLayers = -1, IgnoreRaycastLayer = 1 << 2;
+        public static Vector2 gravity { get; set; } = Vector2.zero;
+        public static bool queriesHitTriggers { get; set; } = true;
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { ignored[layer1, layer2] = ignored[layer2, layer1] = ignore; }
+        public static bool GetIgnoreLayerCollision(int layer1, int layer2) => ignored[layer1, layer2];
+
+        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) =>
+            Query(new Circle(point, radius), layerMask).FirstOrDefault();
+        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) =>
+            Query(new Circle(point, radius), layerMask).ToArray();
+        public static int OverlapCircleNonAlloc(Vector2 point, float radius, Collider2D[] results, int layerMask = DefaultRaycastLayers)
+        {
+            int n = 0;
+            foreach (var c in Query(new Circle(point, radius), layerMask)) { if (n >= results.Length) break; results[n++] = c; }
+            return n;
+        }
+        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers) => OverlapCircle(point, 0f, layerMask);
+        static IEnumerable<Collider2D> Query(Circle c, int mask) =>
+            colliders.ToArray().Where(x => x.Active && (mask & (1 << x.gameObject.layer)) != 0 && (queriesHitTriggers || !x.isTrigger)).Where(x => { x.Prepare(); return x.Overlaps(c); });
+
+
+        internal static bool CircleBox(Circle c, Box b)
+        {
+            var d = c.c - b.c;
+            float lx = Mathf.Clamp(Vector2.Dot(d, b.ux), -b.hx, b.hx), ly = Mathf.Clamp(Vector2.Dot(d, b.uy), -b.hy, b.hy);
+            var closest = b.c + b.ux * lx + b.uy * ly;
+            return (c.c - closest).sqrMagnitude < c.r * c.r || (c.r == 0f && Math.Abs(Vector2.Dot(d, b.ux)) <= b.hx && Math.Abs(Vector2.Dot(d, b.uy)) <= b.hy);
+        }
+        internal static bool BoxBox(Box a, Box b)
+        {
+            var d = b.c - a.c;
+            foreach (var ax in new[] { a.ux, a.uy, b.ux, b.uy })
+            {
+                float ra = a.hx * Math.Abs(Vector2.Dot(a.ux, ax)) + a.hy * Math.Abs(Vector2.Dot(a.uy, ax));
+                float rb = b.hx * Math.Abs(Vector2.Dot(b.ux, ax)) + b.hy * Math.Abs(Vector2.Dot(b.uy, ax));
+                if (Math.Abs(Vector2.Dot(d, ax)) >= ra + rb) return false;
+            }
+            return true;
+        }
+
+        public static void Simulate(float dt)
+        {
+            bodies.RemoveAll(b => !b.alive);
+            colliders.RemoveAll(c => !c.alive);
+            joints.RemoveAll(j => !j.alive);
+
+            var active = bodies.Where(b => b.Moves).ToList();
+            foreach (var b in active)
+            {
+                if (b.bodyType == RigidbodyType2D.Dynamic)
+                {
+                    b.velocity += gravity * b.gravityScale * dt;
+                    b.velocity *= 1f / (1f + dt * b.drag);
+                    b.angularVelocity *= 1f / (1f + dt * b.angularDrag);
+                }
+            }
+
+            var hinges = joints.Where(j => j.alive && j.m_Enabled && j.gameObject.activeInHierarchy && j.connectedBody != null && j.connectedBody.Moves).ToList();
+            foreach (var j in hinges)
+            {
+                var pin = Pin(j); var body = j.connectedBody;
+                if (!j.configured) { j.distance = (body.position - pin).magnitude; j.configured = true; }
+                var n = (body.position - pin).normalized;
+                body.velocity -= n * Vector2.Dot(body.velocity, n);
+            }
+
+            foreach (var b in active)
+            {
+                var t = b.transform;
+                if (b.movePosition.HasValue) { b.position = b.movePosition.Value; b.movePosition = null; }
+                else if (b.velocity != Vector2.zero) t.position += (Vector3)(b.velocity * dt);
+                if (b.moveRotation.HasValue) { b.rotation = b.moveRotation.Value; b.moveRotation = null; }
+                else if (b.angularVelocity != 0f && !b.freezeRotation) t.rotation = Quaternion.AngleAxis(b.angularVelocity * dt, Vector3.forward) * t.rotation;
+            }
+
+            foreach (var j in hinges)
+            {
+                if (!j.connectedBody.Moves) continue;
+                var pin = Pin(j); var body = j.connectedBody;
+                var n = (body.position - pin).normalized;
+                if (n != Vector2.zero) body.position = pin + n * j.distance;
+                body.velocity -= n * Vector2.Dot(body.velocity, n);
+            }
+
+            FindContacts();
+        }
+
+        static Vector2 Pin(Joint2D j) => j.transform.TransformPoint(j is AnchoredJoint2D a ? a.anchor : Vector2.zero);
+
+        static void FindContacts()
+        {
+            var cols = colliders.Where(c => c.Active).ToArray();
+            foreach (var c in cols) c.Prepare();
+            var bodyOf = cols.ToDictionary(c => c, c => c.attachedRigidbody);
+            var now = new HashSet<(Collider2D, Collider2D)>();
+            var entered = new List<(Collider2D, Collider2D)>();
+            foreach (var a in cols)
+            {
+                var ba = bodyOf[a];
+                if (ba == null || !ba.Moves) continue;
+                foreach (var b in cols)
+                {
+                    if (a == b) continue;
+                    var bb = bodyOf[b];
+                    if (bb == ba) continue;
+                    bool bMoves = bb != null && bb.Moves;
+                    if (bMoves && now.Contains((b, a))) continue;
+                    if (ignored[a.gameObject.layer, b.gameObject.layer]) continue;
+                    bool trigger = a.isTrigger || b.isTrigger;
+                    if (!trigger && ba.bodyType != RigidbodyType2D.Dynamic && (bb == null || bb.bodyType != RigidbodyType2D.Dynamic)) continue;
+                    float r = a.br + b.br;
+                    if ((a.wc - b.wc).sqrMagnitude > r * r || !a.Overlaps(b)) continue;
+                    now.Add((a, b));
+                    if (!contacts.Contains((a, b)) && !contacts.Contains((b, a))) entered.Add((a, b));
+                }
+            }
+            var exited = contacts.Where(p => !now.Contains(p) && !now.Contains((p.Item2, p.Item1))).ToList();
+            contacts = now;
+            foreach (var (a, b) in entered) Report(a, b, "Enter");
+            foreach (var (a, b) in exited) if (a.alive && b.alive) Report(a, b, "Exit");
+        }
+
+        static void Report(Collider2D a, Collider2D b, string phase)
+        {
+            if (a.isTrigger || b.isTrigger)
+            {
+                Send(a, "OnTrigger" + phase + "2D", b);
+                Send(b, "OnTrigger" + phase + "2D", a);
+            }
+            else
+            {
+                Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                var rel = (rb != null ? rb.velocity : Vector2.zero) - (ra != null ? ra.velocity : Vector2.zero);
+                Send(a, "OnCollision" + phase + "2D", new Collision2D { collider = b, otherCollider = a, rigidbody = rb, otherRigidbody = ra, relativeVelocity = rel });
+                Send(b, "OnCollision" + phase + "2D", new Collision2D { collider = a, otherCollider = b, rigidbody = ra, otherRigidbody = rb, relativeVelocity = -rel });
+            }
+        }
+
+        // The message goes to the collider's object and to its rigidbody's object if that is another one.
+        static void Send(Collider2D col, string message, object arg)
+        {
+            if (!col.alive) return;
+            var targets = new List<GameObject> { col.gameObject };
+            var body = col.attachedRigidbody;
+            if (body != null && body.gameObject != col.gameObject) targets.Add(body.gameObject);
+            foreach (var go in targets)
+                foreach (var mb in go.components.OfType<MonoBehaviour>().ToArray())
+                    if (mb.alive && go.activeInHierarchy) Messages.Call(mb, message, true, arg);
+        }
+
+        internal static void Clear()
+        {
+            bodies.Clear(); colliders.Clear(); joints.Clear(); contacts.Clear();
+            gravity = Vector2.zero;
+        }
+    }
+}
