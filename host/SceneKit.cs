@@ -2,11 +2,9 @@
 // serialized fields set by name, blank placeholder art, and fresh children for unset references.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
-using GarnoNo.ObstacleSystem;
 using Object = UnityEngine.Object;
 
 public static class SceneKit
@@ -24,32 +22,13 @@ public static class SceneKit
 
     public static GameObject Obj(string name, GameObject parent, bool ui = false) => Obj(name, parent.transform, ui);
 
-    // A new child object holding a T, its unset references filled.
-    public static T Make<T>(Component parent, string name = null) where T : Component =>
-        (T)Add(Obj(name ?? typeof(T).Name, parent, IsUI(typeof(T))), typeof(T));
-
-    public static T Make<T>(GameObject parent, string name = null) where T : Component => Make<T>(parent.transform, name);
-
-    // Adds a component of the type (with what it needs to work) and fills its unset references.
-    public static Component Add(GameObject go, Type type, int depth = 0)
-    {
-        return Prepare(go.GetComponent(type) ?? go.AddComponent(type), depth);
-    }
-
-    public static T Add<T>(GameObject go) where T : Component => (T)Add(go, typeof(T));
-    public static T Add<T>(Component c) where T : Component => (T)Add(c.gameObject, typeof(T));
-
     public static bool IsUI(Type t) => typeof(Graphic).IsAssignableFrom(t) || typeof(Selectable).IsAssignableFrom(t)
         || typeof(CanvasGroup).IsAssignableFrom(t) || typeof(ScrollRect).IsAssignableFrom(t);
 
     // Components a script finds on its own object (GetComponent) and so needs beside it.
     static readonly Dictionary<Type, Type[]> Needs = new Dictionary<Type, Type[]>
     {
-        [typeof(Car)] = new[] { typeof(SpriteRenderer), typeof(Rigidbody2D), typeof(CircleCollider2D) },
-        [typeof(Rope)] = new[] { typeof(SpriteRenderer) },
-        [typeof(Pin)] = new[] { typeof(SpriteRenderer) },
-        [typeof(PinJoint)] = new[] { typeof(Rigidbody2D), typeof(HingeJoint2D) },
-        [typeof(RubyItem)] = new[] { typeof(SpriteRenderer), typeof(Animator), typeof(CircleCollider2D) },
+        [typeof(RubyItem)] = new[] { typeof(SpriteRenderer), typeof(Animator) },
         [typeof(WheelTrail)] = new[] { typeof(TrailRenderer) },
         [typeof(SoundObject)] = new[] { typeof(AudioSource) },
         [typeof(PerfectText)] = new[] { typeof(Text) },
@@ -57,9 +36,8 @@ public static class SceneKit
         [typeof(SpeedParticle)] = new[] { typeof(ParticleSystem) },
         [typeof(DailyRewardButton)] = new[] { typeof(Animator) },
         [typeof(MarketCarItem)] = new[] { typeof(Button) },
-        [typeof(MarketHandler)] = new[] { typeof(ScrollRect) },
-        [typeof(PointIndexText)] = new[] { typeof(TMPro.TextMeshPro) },
-        [typeof(HighScoreLine)] = new[] { typeof(SpriteRenderer) },
+        [typeof(EndRaceScript)] = new[] { typeof(CanvasGroup) },
+        [typeof(GarnoNo.CustomConsentDialog.CustomConsentDialogPageHandler)] = new[] { typeof(CanvasGroup) },
     };
 
     // Adds what the component needs beside it, then fills its unset references.
@@ -68,12 +46,9 @@ public static class SceneKit
         var go = c.gameObject;
         foreach (var kv in Needs)
             if (kv.Key.IsInstanceOfType(c)) foreach (var t in kv.Value) if (go.GetComponent(t) == null) Prepare(go.AddComponent(t), depth);
-        if (new[] { typeof(EndGameScript), typeof(EndRaceScript), typeof(ContinuePanel), typeof(Tutorial), typeof(StartMenu),
-                typeof(GarnoNo.CustomConsentDialog.CustomConsentDialogPageHandler) }.Contains(c.GetType()) && go.GetComponent<CanvasGroup>() == null)
-            go.AddComponent<CanvasGroup>();
         if (c is ParticleSystem && go.GetComponent<ParticleSystemRenderer>() == null) go.AddComponent<ParticleSystemRenderer>();
         if (c is Selectable s && s.targetGraphic == null) s.targetGraphic = go.GetComponent<Graphic>() ?? go.AddComponent<Image>();
-        Fill(c, depth);
+        Fill(c, go, depth);
         return c;
     }
 
@@ -96,16 +71,6 @@ public static class SceneKit
         return target;
     }
 
-    public static object Get(object target, string name)
-    {
-        for (var t = target.GetType(); t != null; t = t.BaseType)
-        {
-            var f = t.GetField(name, All | BindingFlags.DeclaredOnly);
-            if (f != null) return f.GetValue(target);
-        }
-        throw new MissingMemberException(target.GetType().Name, name);
-    }
-
     // A blank asset (sprite, clip, mixer group, material, font) as placeholder art.
     public static T Blank<T>(string name) where T : Object
     {
@@ -119,8 +84,6 @@ public static class SceneKit
 
     // Fills the object's unset serialized fields (public or [SerializeField], not hidden): a fresh
     // child for a component or GameObject, blank art, empty lists and strings, new plain data.
-    public static T Fill<T>(T o, int depth = 0) where T : Component => (T)Fill(o, o.gameObject, depth);
-
     static object Fill(object o, GameObject owner, int depth)
     {
         for (var t = o.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
@@ -143,7 +106,7 @@ public static class SceneKit
         {
             if (type.IsAbstract || depth > 4 || typeof(GarnoNo.Popup.PopupBase).IsAssignableFrom(type) || type.GetProperty("Instance", BindingFlags.Static | BindingFlags.Public | BindingFlags.FlattenHierarchy) != null) return null;
             if (type == typeof(Transform) || type == typeof(RectTransform)) return Obj(name, owner, type == typeof(RectTransform)).transform;
-            return Add(Obj(name, owner, IsUI(type)), type, depth + 1);
+            return Prepare(Obj(name, owner, IsUI(type)).AddComponent(type), depth + 1);
         }
         if (type == typeof(Sprite) || type == typeof(AudioClip) || type == typeof(Material) || type == typeof(UnityEngine.Audio.AudioMixerGroup)
             || type == typeof(TMPro.TMP_FontAsset)) return Blank(type, name);

@@ -64,8 +64,8 @@ public class MissionsPopup : PopupBase
         var activeIndex = 0;
         if (active < 3)
             activeIndex = 0;
-        else if (active > MissionsManager.Instance.Missions.List.Count - 4)
-            activeIndex = MissionsManager.Instance.Missions.List.Count - 7;
+        else if (active > buttons.Count - 4)
+            activeIndex = buttons.Count - 7;
         else
             activeIndex = active - 3;
         var interval = .1f;
