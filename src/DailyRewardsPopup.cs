@@ -108,15 +108,16 @@ public class DailyRewardsPopup : PopupBase
 
     IEnumerator ClaimRoutine(int mul = 1)
     {
+        int carCountBefore = MonoSingleton<DailyRewardsManager>.Instance.ClaimedCars;
         MonoSingleton<DailyRewardsManager>.Instance.DailyRewardButtonPressed(mul);
 
         // The count is read after the claim, so it includes a car that was just unlocked.
         int currentCarCount = MonoSingleton<DailyRewardsManager>.Instance.ClaimedCars;
 
-        // With claimedDay 4 and fewer than four cars, the car screen shows the image at count
-        // minus one. For example, the first unlock leaves the count at 1 and shows
+        // When the day-five claim unlocked a car (the fourth one too), the car screen shows the
+        // image at count minus one. For example, the first unlock leaves the count at 1 and shows
         // DailyCarImages[0], the image the tile showed before the claim.
-        if(claimedDay == 4 && currentCarCount < 4)
+        if(claimedDay == 4 && currentCarCount > carCountBefore)
         {
             var img = MonoSingleton<DailyRewardsManager>.Instance.DailyCarImages[currentCarCount-1];
             CarClaimShadow.sprite = img;

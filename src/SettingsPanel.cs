@@ -36,6 +36,7 @@ public class SettingsPanel : RGMonoBehaviour
     void Start()
     {
         isOpen = false;
+        AudioListener.volume = IsSoundDisabled ? 0 : 1;
         CustomConsentDialogManager.Instance.ConsentCheckListener += UpdateConsentButton;
         CustomConsentDialogManager.Instance.ConsentCheckListener += HandleConsentButtonInteractivity;
         HandleConsentButtonInteractivity();
