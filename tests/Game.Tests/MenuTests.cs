@@ -85,7 +85,7 @@ public class MenuTests
         Assert.Equal(new[] { "PopupVIP" }, Popups());
         Do("tap PopupVIP.CloseButtonPressed", "wait 1");
         Launch(false);
-        Assert.Empty(Popups()); // seen once: only the routine offer is left, and that is turned off by the view
+        Assert.Empty(Popups()); // once seen, both offers are off (PopupVIP.Init)
 
         LaunchReturning("WillShowVIPPopup", 1, "ShowVIPPopupGameCounter", 3, "PurchaseVIP", 1);
         Assert.Empty(Popups());
@@ -98,7 +98,9 @@ public class MenuTests
     public void MissionsClaimPaysAndSkipCostsARisingPriceAndIsRefusedWhenShort()
     {
         LaunchReturning("Currency", "100", "MissionValue_Mission1", 10);
-        Do("tap MenuButtons.OnMissonsButtonTap", "wait 1", "tap MissionButton.ClaimButtonPressed 1", "wait 3");
+        Do("tap MenuButtons.OnMissonsButtonTap", "wait 1");
+        Assert.Equal(11, Object.FindObjectsOfType<MissionButton>().Length); // all but the multiplayer mission
+        Do("tap MissionButton.ClaimButtonPressed 1", "wait 3");
         Assert.Equal(125, Gems);
         Assert.Equal(1, MissionsManager.Instance.ActiveMission);
 
@@ -193,7 +195,9 @@ public class MenuTests
     public void MarketBuySelectsTheCarAndSelectChangesThePlayersCar()
     {
         LaunchReturning("Currency", "600");
-        Do("tap MenuButtons.OnCarMarketButtonTap", "wait 1", "tap MarketCarItem.BuyButtonPressed 3", "wait 1");
+        Do("tap MenuButtons.OnCarMarketButtonTap", "wait 1");
+        Assert.Equal(13, Object.FindObjectsOfType<MarketCarItem>().Length);
+        Do("tap MarketCarItem.BuyButtonPressed 3", "wait 1");
         Assert.Equal(100, Gems);
         Assert.True(Car("CarLightning").IsUnlocked);
         Assert.Equal(3, CarUserDataManager.Instance.SelectedCarId);
@@ -259,6 +263,7 @@ public class MenuTests
         Assert.True(GameManager.Instance.VIPButton.activeSelf);
         Do("tap MenuButtons.OnVipButtonTap", "wait 1");
         for (int i = 0; i < 9; i++) Do("tap PopupVIP.OnPurchaseButtonTap");
+        Assert.Equal("9 / 10", GameObject.Find("buttonPriceText").GetComponent<UnityEngine.UI.Text>().text);
         Assert.False(PurchaseManager.Instance.IsSubActive);
         Assert.False(Car("CarNeon").IsUnlocked);
         Do("tap PopupVIP.OnPurchaseButtonTap", "wait 1");
