@@ -27,6 +27,7 @@ public class MenuTests
     // the given saved values (key, int or string) written before the start; then runs a second.
     static void Launch(bool newPlayer, params object[] keys)
     {
+        if (newPlayer && prefsFile != null) File.Delete(prefsFile);
         if (newPlayer) prefsFile = Path.GetTempFileName();
         else PlayerPrefs.Save();
         EngineLoop.Reset();
