@@ -8,10 +8,14 @@ public static class Program
     {
         Debug.Listener = (type, message) =>
             Console.WriteLine(type == LogType.Log ? message : type + ": " + message);
+        // The channel the Android activity reports (its build setting), from AD_CHANNEL; "oppo" unless set.
+        AndroidJavaObject.Channel = Environment.GetEnvironmentVariable("AD_CHANNEL") ?? AndroidJavaObject.Channel;
+        bool quit = false;
+        Application.quitting += () => quit = true;
         GameHost.Start("player.prefs");
         Console.WriteLine(GameHost.Status());
         string line;
-        while ((line = Console.ReadLine()) != null)
+        while (!quit && (line = Console.ReadLine()) != null)
         {
             if (line.Trim().Length == 0 || line.TrimStart().StartsWith("#")) continue;
             GameHost.Run(line);

@@ -85,8 +85,10 @@ public static partial class GameScene
             clips.Add(Blank<AudioClip>(t.ToString()));
             groups.Add(Blank<UnityEngine.Audio.AudioMixerGroup>(t + "Group"));
         }
+        // The sounds that last while the rope is on or the car drifts are longer than a drift.
+        clips[(int)AudioTypes.LightningShock].length = 4f;
         Set(R<SoundManager>(), "clips", clips, "groups", groups,
-            "tireScreechingClips", new List<AudioClip> { Blank<AudioClip>("TireScreech1"), Blank<AudioClip>("TireScreech2") });
+            "tireScreechingClips", new List<AudioClip> { new AudioClip("TireScreech1", 4f), new AudioClip("TireScreech2", 4f) });
 
         // Popups are shown on the popup manager's own canvas.
         var popupManager = R<PopupManager>("PopupCanvas", true);

@@ -76,8 +76,8 @@ namespace GarnoNo
         }
 
         /// <summary>
-        /// A random element that is not in except, trying at most maxTries times; after that the
-        /// last pick is returned.
+        /// A random element that is not in except (texts compared ignoring case): maxTries random
+        /// picks, then a pick among those left; when none is left, the last pick.
         /// </summary>
         public static T GetRandomDistinct<T>(this T[] array, T[] except, int maxTries)
         {
@@ -85,10 +85,16 @@ namespace GarnoNo
             for (int i = 0; i < maxTries; i++)
             {
                 pick = array[RandomIndex(array.Length)];
-                if (Array.IndexOf(except, pick) < 0)
-                    break;
+                if (!IsIn(pick, except))
+                    return pick;
             }
-            return pick;
+            T[] left = Array.FindAll(array, a => !IsIn(a, except));
+            return left.Length > 0 ? left[RandomIndex(left.Length)] : pick;
+        }
+
+        private static bool IsIn<T>(T item, T[] list)
+        {
+            return Array.Exists(list, e => item is string s ? string.Equals(s, e as string, StringComparison.OrdinalIgnoreCase) : Equals(e, item));
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 // Plain stand-in for part of the Unity engine: AndroidJavaClass/AndroidJavaObject, standing in for the
-// Android activity that hosts the channel ad SDK. Calls on the activity are recorded; UChannel answers
-// Channel; a rewarded-ad show answers back like the Java side's UnitySendMessage("SDKManager", "onAdClick", id).
+// Android activity that hosts the channel ad SDK. Calls on the activity are recorded and logged; UChannel answers
+// Channel; a rewarded-ad show answers back like the Java side's UnitySendMessage("SDKManager", "onAdClick", id);
+// UQuitGame ends the app.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -45,9 +46,12 @@ namespace UnityEngine
         {
             if (!activity) return null;
             Calls.Add(methodName);
+            Debug.Log("Android: " + methodName + string.Concat(args.Where(a => !(a is AndroidJavaObject))
+                .Select(a => " " + (a is string[] ids ? string.Join(",", ids) : a))));
             switch (methodName)
             {
                 case "UChannel": return Channel;
+                case "UQuitGame": Application.Quit(); break;
                 case "UShowReward": UnitySendMessage("SDKManager", "onAdClick", args.Length > 0 ? args[0]?.ToString() : "101"); break;
             }
             return null;

@@ -607,7 +607,8 @@ namespace UnityEngine
         public static string persistentDataPath => Path.GetTempPath();
         public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
         public static void OpenURL(string url) => Debug.Log("Application.OpenURL: " + url);
-        public static void Quit() { Debug.Log("Application.Quit"); PlayerPrefs.Save(); }
+        public static event Action quitting;
+        public static void Quit() { Debug.Log("Application.Quit"); PlayerPrefs.Save(); quitting?.Invoke(); }
     }
 
 
