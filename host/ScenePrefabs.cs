@@ -199,7 +199,7 @@ public static partial class GameScene
         A<Rigidbody2D>(go).gravityScale = 0;
         A<CircleCollider2D>(go).radius = 0.4f;
         var car = C<T>(go);
-        var rope = C<Rope>(go.transform, "Rope");
+        Rope rope = car is LightningCar ? C<RopeLightning>(go.transform, "Rope") : C<Rope>(go.transform, "Rope");
         var ropeSprite = A<SpriteRenderer>(rope.gameObject);
         ropeSprite.size = new Vector2(0.1f, 0);
         var shadow = A<SpriteRenderer>(Obj("Shadow", go));

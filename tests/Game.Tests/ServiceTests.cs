@@ -13,7 +13,8 @@ public class ServiceTests
 
     // Starts the scene and runs 2 s. returning: a player who has played before and chose full consent
     // (no consent dialog; the daily reward popup opens). tutorialShown: the first turn does not stop the time.
-    static void Start(bool returning = false, bool tutorialShown = false, string channel = null)
+    // car: the id of the selected car.
+    static void Start(bool returning = false, bool tutorialShown = false, string channel = null, int car = 1)
     {
         EngineLoop.Reset();
         log = new List<string>();
@@ -22,6 +23,7 @@ public class ServiceTests
         if (returning)
             foreach (var key in new[] { "UserInstalled", "AdsConsent", "AnalyticsConsent" }) PlayerPrefs.SetInt(key, 1);
         if (tutorialShown) PlayerPrefs.SetInt("IsTutorialShown", 1);
+        PlayerPrefs.SetInt("SelectedCarId", car);
         GameHost.Start(null);
         GameHost.Run("wait 2");
     }
@@ -104,9 +106,9 @@ public class ServiceTests
         UnityEngine.Object.FindObjectsOfType<SoundObject>().Single(s => s.Clip != null && s.Clip.name.StartsWith(clip));
 
     [Fact]
-    public void SoundsPlayFromThePoolAndGoBackAndADriftScreeches()
+    public void SoundsPlayFromThePoolAndGoBackAndADriftScreechesAndShocks()
     {
-        Start(tutorialShown: true);
+        Start(tutorialShown: true, car: 3); // the lightning car
         GameHost.Run("tap CustomConsentDialogPopup.IntroOKButtonPressed");
         var pooler = ObjectPooler.Instance;
         GameHost.Run("tap SettingsPanel.OnSettingsButtonTap");
@@ -120,14 +122,14 @@ public class ServiceTests
         GameHost.Run("tap StartMenu.StartGame");
         GameHost.Run("wait 3");
         GameHost.Run("hold");
-        GameHost.Run("wait 0.3");
-        var screech = Playing("TireScreech");
+        GameHost.Run("wait 0.5");
+        var drift = new[] { Playing("TireScreech"), Playing("LightningShock") };
         GameHost.Run("wait 1");
         GameHost.Run("release");
         GameHost.Run("wait 0.05");
-        Assert.InRange(screech.volume, 0.01f, 0.99f); // fading out
-        GameHost.Run("wait 0.1");
-        Assert.False(screech.gameObject.activeSelf);
+        Assert.All(drift, s => Assert.InRange(s.volume, 0.01f, 0.99f)); // fading out
+        GameHost.Run("wait 0.2");
+        Assert.All(drift, s => Assert.False(s.gameObject.activeSelf));
     }
 
     [Fact]
