@@ -12,9 +12,9 @@ public static partial class GameScene
     static GameSettings Settings()
     {
         var settings = Asset<GameSettings>();
-        // PointToChange: the last index point of the level (0: endless); SpawnCount: rubies on a ruby turn.
-        foreach (var (point, spawn, background) in new[] { (10, 3, new Color(0.16f, 0.2f, 0.3f)), (20, 3, new Color(0.3f, 0.16f, 0.25f)),
-            (35, 4, new Color(0.12f, 0.28f, 0.2f)), (0, 5, new Color(0.28f, 0.22f, 0.1f)) })
+        // PointToChange: the last index point of the level; SpawnCount: the road pieces it lays (one point each; 0: endless).
+        foreach (var (point, spawn, background) in new[] { (10, 10, new Color(0.16f, 0.2f, 0.3f)), (20, 10, new Color(0.3f, 0.16f, 0.25f)),
+            (35, 15, new Color(0.12f, 0.28f, 0.2f)), (0, 0, new Color(0.28f, 0.22f, 0.1f)) })
             settings.RoadLevelColors.Add(new RoadLevelDetails { PointToChange = point, SpawnCount = spawn, BackgroundColor = background,
                 TextColor = new Color(1, 1, 1, 0.35f) });
         return settings;

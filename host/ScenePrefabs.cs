@@ -116,11 +116,20 @@ public static partial class GameScene
         return box;
     }
 
-    static void Wall(GameObject road, float x, float y, float width, float height, float rotation = 0)
+    static void Wall(GameObject road, float x, float y, float width, float height)
     {
-        var wall = At(road, "Wall", x, y, rotation).gameObject;
+        var wall = At(road, "Wall", x, y).gameObject;
         wall.tag = "RoadWall";
         Trigger(wall, width, height);
+    }
+
+    static void CircleWall(GameObject road, float x, float y, float radius)
+    {
+        var wall = At(road, "Wall", x, y).gameObject;
+        wall.tag = "RoadWall";
+        var circle = A<CircleCollider2D>(wall);
+        circle.isTrigger = true;
+        circle.radius = radius;
     }
 
     static PointIndexText IndexPoint(GameObject road, RoadObject owner, float x, float y, float textX, float textY)
@@ -165,16 +174,13 @@ public static partial class GameScene
         var road = A<FullTurnRoad>(go);
         var pinObj = At(go, "Pin", r, 0).gameObject;
         A<SpriteRenderer>(pinObj);
-        for (int k = 0; k < 9; k++)
+        // The outer wall is a row of circles (a turned box would lie across the road in a mirrored piece).
+        for (int k = 0; k <= 36; k++)
         {
-            float phi = 10 + 20 * k, rad = phi * Mathf.Deg2Rad;
-            Wall(go, r - 4.905f * Mathf.Cos(rad), 4.905f * Mathf.Sin(rad), 1.8f, 0.2f, 90 - phi);
+            float rad = 5 * k * Mathf.Deg2Rad;
+            CircleWall(go, r - 5.155f * Mathf.Cos(rad), 5.155f * Mathf.Sin(rad), 0.35f);
         }
-        var inner = At(go, "InnerWall", r, 0).gameObject;
-        inner.tag = "RoadWall";
-        var circle = A<CircleCollider2D>(inner);
-        circle.isTrigger = true;
-        circle.radius = 1.7f;
+        CircleWall(go, r, 0, 1.7f);
         foreach (var (name, layer, x, y) in new[] { ("FlingGuide", "AIFlingGuide", 0f, -0.5f),
             ("EarlyReleaseGuide", "AIEarlyReleaseGuide", 6.30f, 1.40f), ("ReleaseGuide", "AIReleaseGuide", 2 * r, 0f) })
         {
@@ -186,7 +192,7 @@ public static partial class GameScene
         }
         Set(road, "endPoint", At(go, "End", 2 * r, 0, 180), "perfectPoint", At(go, "Perfect", 2 * r, 0.5f), "pivotPoint", At(go, "Pivot", r, 0),
             "innerPerfectRadius", 2.8f, "outerPerfectRadius", 3.8f, "perfectEndPointDistance", 1.2f, "pin", A<Pin>(pinObj),
-            "indexPoints", new[] { IndexPoint(go, road, 2 * r, 0.25f, r, r) });
+            "indexPoints", new[] { IndexPoint(go, road, 2 * r, 0.75f, r, r) });
         return road;
     }
 

@@ -5,8 +5,9 @@
  * straights lie under the cars; from StartRace on, roadsAhead pieces are kept laid past the leading
  * car and pieces more than roadsBehind behind the last car still driving go back to the pool.
  * Every piece's index points are numbered in chain order as it is laid, so the score is the index
- * reached. Once the numbering reaches the level's PointToChange a scaler road is laid, and the
- * player entering it runs the level-up; the next level's points take its text colour. In
+ * reached. Once a level has laid its SpawnCount pieces a scaler road is laid, and the player
+ * entering it runs the level-up: the top bar's range moves on to the next level's PointToChange
+ * (the last index of a level) and the next level's points take its text colour. In
  * multiplayer there are no scaler roads or rubies, and a finish road ends the chain at
  * raceRoadCount. Each car's turns come here: a perfect one raises its streak, the player's streak
  * of perfectsForFever brings fever mode, and a missed one (PerfectFail) ends both.
@@ -35,6 +36,7 @@ public class RacingManager : MonoSingleton<RacingManager>
     [SerializeField] private int roadsBehind = 6;
     [SerializeField] private int raceRoadCount = 24;
     [SerializeField] private float rubyTurnChance = 0.5f;
+    [SerializeField] private int rubiesPerTurn = 3;
 
     [Header("Perfect and fever")]
     [SerializeField] private int perfectsForFever = 3;
@@ -50,6 +52,7 @@ public class RacingManager : MonoSingleton<RacingManager>
     private int roadCount;
     private int pointCount;
     private int layLevel;
+    private int levelPieces;
     private int straightsBeforeTurn;
     private bool nextTurnFlipped;
     private bool isFinishLaid;
@@ -148,6 +151,7 @@ public class RacingManager : MonoSingleton<RacingManager>
         {
             road = ObjectPooler.Instance.GetPooledObject<ScalerRoad>();
             layLevel++;
+            levelPieces = 0;
         }
         else if (straightsBeforeTurn > 0)
         {
@@ -170,6 +174,8 @@ public class RacingManager : MonoSingleton<RacingManager>
         roads.Add(road);
 
         var level = levels[layLevel];
+        if (!(road is ScalerRoad))
+            levelPieces++;
         foreach (var point in road.IndexPoints)
         {
             point.Index = ++pointCount;
@@ -179,7 +185,7 @@ public class RacingManager : MonoSingleton<RacingManager>
         if (!IsMultiplayer)
         {
             if (road is RoadTurn turnRoad && Random.value < rubyTurnChance)
-                turnRoad.ShowRubies(level.SpawnCount);
+                turnRoad.ShowRubies(rubiesPerTurn);
 
             int highScore = (int)CarUserDataManager.Instance.HighScore;
             if (highScore > 0 && road.IndexPoints.Any(p => p.Index == highScore))
@@ -199,7 +205,7 @@ public class RacingManager : MonoSingleton<RacingManager>
     private bool IsLevelComplete()
     {
         var level = levels[layLevel];
-        return level.PointToChange > 0 && pointCount >= level.PointToChange && layLevel + 1 < levels.Count;
+        return level.SpawnCount > 0 && levelPieces >= level.SpawnCount && layLevel + 1 < levels.Count;
     }
 
     private void ReturnRoad(RoadObject road)
@@ -209,6 +215,10 @@ public class RacingManager : MonoSingleton<RacingManager>
             highScoreLine.Hide();
             highScoreRoad = null;
         }
+        // A car that died on the rope still hangs on the pin; it stays where it died.
+        if (road.Pin != null)
+            foreach (var car in CarFactory.Instance.Cars)
+                road.Pin.DetachFromJoint(car.RaceIndex);
         roads.Remove(road);
         road.Deactivate();
     }
@@ -224,11 +234,14 @@ public class RacingManager : MonoSingleton<RacingManager>
     }
 
     /// <summary>
-    /// Gives the car the first turn ahead that it has not passed as the turn to throw its rope to.
+    /// Gives the car the turn to throw its rope to: the turn it is in, else the first one ahead. The
+    /// pin moves on only once the car has entered a road past the turn, so a rope let go and thrown
+    /// again in the turn still reaches its pin.
     /// </summary>
     public void UpdateActivePin(Car car)
     {
-        RoadObject next = roads.FirstOrDefault(r => r is RoadTurn turn && !turn.IsPassedBy(car.transform.position));
+        int reached = ReachedRoad(car);
+        RoadObject next = roads.FirstOrDefault(r => r is RoadTurn && r.RoadCount >= reached);
 
         if (next != car.LastPinRoad)
         {
@@ -244,12 +257,13 @@ public class RacingManager : MonoSingleton<RacingManager>
     }
 
     /// <summary>
-    /// The first plain straight after the given road, where a revived car is put back.
+    /// The first straight after the given road, where a revived car is put back. A scaler road is a
+    /// straight too, so a car revived on it still runs that level-up.
     /// </summary>
     public RoadObject GetNextStraightRoad(RoadObject road)
     {
         int after = road != null ? road.RoadCount : 0;
-        return roads.First(r => r.RoadCount > after && r.GetRoadType() == RoadTypes.Straight);
+        return roads.First(r => r.RoadCount > after && r is RoadStraight);
     }
 
     private void OnCarTurn(Car car, bool isPerfect)

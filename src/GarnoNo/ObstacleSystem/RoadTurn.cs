@@ -1,8 +1,7 @@
 /*
  * Base of the turn pieces. A turn curves right; SetFlipped mirrors it to the left with a negative x
  * scale. It can lay rubies on its curve (ShowRubies, through SpawnRuby), and they go back to the
- * pool with the piece. A car has passed the turn once it is on the exit side of the line through
- * the pivot along the entry direction.
+ * pool with the piece.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -25,12 +24,6 @@ namespace GarnoNo.ObstacleSystem
             var scale = transform.localScale;
             scale.x = Mathf.Abs(scale.x) * (flipped ? -1 : 1);
             transform.localScale = scale;
-        }
-
-        public bool IsPassedBy(Vector3 position)
-        {
-            var side = Vector3.Dot(position - GetPivotPoint().position, transform.right);
-            return (isFlipped ? -side : side) >= 0f;
         }
 
         /// <summary>
