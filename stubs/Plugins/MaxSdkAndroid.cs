@@ -38,10 +38,11 @@ public class MaxSdkAndroid : MaxSdkBase
 
     public static bool HasUserConsent() => hasUserConsent;
 
+    // The load answers on the next frame, as the network would: the caller sets its state and hooks its events first.
     public static void LoadRewardedAd(string adUnitIdentifier)
     {
         Debug.Log("MAX: rewarded ad loaded " + adUnitIdentifier);
-        MaxSdkCallbacks.RewardedAdLoaded(adUnitIdentifier);
+        MaxSdkRunner.NextFrame(() => MaxSdkCallbacks.RewardedAdLoaded(adUnitIdentifier));
     }
 
     // The ad plays to its end at once: the reward is granted, then the ad closes.
@@ -79,5 +80,31 @@ public static class MaxSdkCallbacks
     {
         OnRewardedAdReceivedRewardEvent?.Invoke(adUnitIdentifier, new MaxSdkBase.Reward());
         OnRewardedAdHiddenEvent?.Invoke(adUnitIdentifier);
+    }
+}
+
+// Runs the SDK's answers on the next frame, from a hidden object kept across scene loads.
+sealed class MaxSdkRunner : MonoBehaviour
+{
+    static MaxSdkRunner runner;
+    static readonly System.Collections.Generic.List<Action> pending = new System.Collections.Generic.List<Action>();
+
+    internal static void NextFrame(Action answer)
+    {
+        if (runner == null)
+        {
+            pending.Clear(); // answers left from an engine reset
+            var go = new GameObject("MaxSdk") { hideFlags = HideFlags.HideAndDontSave };
+            DontDestroyOnLoad(go);
+            runner = go.AddComponent<MaxSdkRunner>();
+        }
+        pending.Add(answer);
+    }
+
+    void Update()
+    {
+        var now = pending.ToArray();
+        pending.Clear();
+        foreach (var answer in now) answer();
     }
 }
