@@ -47,6 +47,7 @@ public class RacingManager : MonoSingleton<RacingManager>
     [SerializeField] private Vector3 driftingPointOffset = new Vector3(0f, 1.2f, 0f);
 
     private readonly List<RoadObject> roads = new List<RoadObject>();
+    private readonly Dictionary<Car, int> perfectTurns = new Dictionary<Car, int>();
     private Vector3 nextPosition;
     private float nextAngle;
     private int roadCount;
@@ -235,13 +236,14 @@ public class RacingManager : MonoSingleton<RacingManager>
 
     /// <summary>
     /// Gives the car the turn to throw its rope to: the turn it is in, else the first one ahead. The
-    /// pin moves on only once the car has entered a road past the turn, so a rope let go and thrown
-    /// again in the turn still reaches its pin.
+    /// pin moves on once the car has left the turn with a perfect release or entered a road past it,
+    /// so a rope let go too early and thrown again in the turn still reaches its pin.
     /// </summary>
     public void UpdateActivePin(Car car)
     {
         int reached = ReachedRoad(car);
-        RoadObject next = roads.FirstOrDefault(r => r is RoadTurn && r.RoadCount >= reached);
+        perfectTurns.TryGetValue(car, out int perfectTurn);
+        RoadObject next = roads.FirstOrDefault(r => r is RoadTurn && r.RoadCount >= reached && r.RoadCount > perfectTurn);
 
         if (next != car.LastPinRoad)
         {
@@ -269,7 +271,10 @@ public class RacingManager : MonoSingleton<RacingManager>
     private void OnCarTurn(Car car, bool isPerfect)
     {
         if (isPerfect)
+        {
+            perfectTurns[car] = car.LastPinRoad.RoadCount;
             Perfect(car);
+        }
         else
             PerfectFail(car);
     }
