@@ -10,5 +10,5 @@ public static class InAppBrowser
     }
 
     public static void OpenURL(string url, DisplayOptions displayOptions) =>
-        Debug.Log("InAppBrowser: open " + url + " (" + displayOptions?.pageTitle + ")");
+        Debug.Log("InAppBrowser: open " + url);
 }

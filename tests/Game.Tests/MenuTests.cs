@@ -364,9 +364,9 @@ public class MenuTests
         Do("tap CustomConsentDialogPopup.IntroOKButtonPressed", "wait 1", "tap MenuButtons.OnVipButtonTap", "wait 1",
             "link id_1", "tap OpenHyperlinks.OnPointerClick");
         Assert.Equal(new[] {
-            "InAppBrowser: open https://policies.google.com/privacy (Sling Drift)",
-            "InAppBrowser: open https://www.tenjin.io/privacy/ (Sling Drift)",
-            "InAppBrowser: open http://publisher.example/terms/subscriptionsd.html (Sling Drift)" },
+            "InAppBrowser: open https://policies.google.com/privacy",
+            "InAppBrowser: open https://www.tenjin.io/privacy/",
+            "InAppBrowser: open http://publisher.example/terms/subscriptionsd.html" },
             log.Where(l => l.StartsWith("InAppBrowser")));
         NoErrors();
     }
