@@ -4,32 +4,21 @@
  * lives for the whole run of the app (DontDestroyOnLoad); a copy made by a later scene load
  * removes itself.
  */
+using GarnoNo;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-public class CarLoadingManager : MonoBehaviour
+public class CarLoadingManager : MonoSingleton<CarLoadingManager>
 {
-    private static CarLoadingManager instance;
-    public static CarLoadingManager Instance
-    {
-        get
-        {
-            if (instance == null)
-                instance = FindObjectOfType<CarLoadingManager>();
-            return instance;
-        }
-    }
-
     public bool IsInitialLoad { get; set; } = true;
 
     private void Awake()
     {
-        if (instance != null && instance != this)
+        if (Instance != this)
         {
             Destroy(gameObject);
             return;
         }
-        instance = this;
         DontDestroyOnLoad(gameObject);
     }
 

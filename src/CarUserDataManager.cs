@@ -11,7 +11,7 @@ using System.Linq;
 using GarnoNo;
 using UnityEngine;
 
-public class CarUserDataManager : MonoBehaviour
+public class CarUserDataManager : MonoSingleton<CarUserDataManager>
 {
     private static readonly string InstalledKey = "UserInstalled";
     private static readonly string CurrencyKey = "Currency";
@@ -28,17 +28,6 @@ public class CarUserDataManager : MonoBehaviour
     private static readonly string SelectedCarIdKey = "SelectedCarId";
     private static readonly string GameplayTimeKey = "GameplayTime";
 
-    private static CarUserDataManager instance;
-    public static CarUserDataManager Instance
-    {
-        get
-        {
-            if (instance == null)
-                instance = FindObjectOfType<CarUserDataManager>();
-            return instance;
-        }
-    }
-
     public ReorderableList<CarSetup> carDetails = new ReorderableList<CarSetup>();
 
     /// <summary>
@@ -50,38 +39,24 @@ public class CarUserDataManager : MonoBehaviour
 
     private void Awake()
     {
-        if (instance != null && instance != this)
+        if (Instance != this)
         {
             Destroy(gameObject);
             return;
         }
-        instance = this;
         DontDestroyOnLoad(gameObject);
 
         IsNewUser = !PlayerPrefs.HasKey(InstalledKey);
         PlayerPrefs.SetInt(InstalledKey, 1);
     }
 
-    private bool isCurrencyLoaded;
-    private double currency;
+    /// <summary>
+    /// Kept as a string because PlayerPrefs has no double type.
+    /// </summary>
     public double Currency
     {
-        get
-        {
-            if (!isCurrencyLoaded)
-            {
-                // Kept as a string because PlayerPrefs has no double type.
-                currency = double.Parse(PlayerPrefs.GetString(CurrencyKey, "0"), CultureInfo.InvariantCulture);
-                isCurrencyLoaded = true;
-            }
-            return currency;
-        }
-        set
-        {
-            currency = value;
-            isCurrencyLoaded = true;
-            PlayerPrefs.SetString(CurrencyKey, value.ToString(CultureInfo.InvariantCulture));
-        }
+        get { return double.Parse(PlayerPrefs.GetString(CurrencyKey, "0"), CultureInfo.InvariantCulture); }
+        set { PlayerPrefs.SetString(CurrencyKey, value.ToString(CultureInfo.InvariantCulture)); }
     }
 
     public double HighScore
@@ -174,11 +149,8 @@ public class CarUserDataManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Seconds played in total.
+    /// Seconds played in total, as saved. GameManager counts the play time but saves none of it,
+    /// so this stays at what an earlier save left (0 on a new device).
     /// </summary>
-    public float GameplayTime
-    {
-        get { return PlayerPrefs.GetFloat(GameplayTimeKey, 0); }
-        set { PlayerPrefs.SetFloat(GameplayTimeKey, value); }
-    }
+    public float GameplayTime => PlayerPrefs.GetFloat(GameplayTimeKey, 0);
 }
