@@ -32,13 +32,6 @@ namespace GarnoNo
 
         public bool FullConsent => AdsConsent && AnalyticsConsent;
 
-        /// <summary>
-        /// True once the player has closed the dialog at least once, on this or an earlier launch.
-        /// </summary>
-        public bool IsConsentKnown => PlayerPrefs.HasKey(AdsConsentKey);
-
-        private CustomConsentDialogPopup dialog;
-
         public override void Init()
         {
             AdsConsent = PlayerPrefs.GetInt(AdsConsentKey, 0) == 1;
@@ -47,9 +40,6 @@ namespace GarnoNo
 
         private void Start()
         {
-            if (Instance != this)
-                return;
-
             // Applies the saved choice, or no consent while none has been made, before the SDK
             // starts and checks it.
             AdsManager.Instance.ConsentLoaded();
@@ -59,16 +49,12 @@ namespace GarnoNo
 
         public void ShowConsentDialog(bool isInitialShow)
         {
-            if (isInitialShow && IsConsentKnown)
-            {
-                // Already chosen on an earlier launch: apply it instead of asking again.
-                ConsentCheckListener?.Invoke();
-                return;
-            }
-            if (dialog != null)
+            // Once chosen (the dialog was closed on this or an earlier launch), Start has applied the
+            // choice and only the settings button asks again.
+            if (isInitialShow && PlayerPrefs.HasKey(AdsConsentKey))
                 return;
 
-            dialog = Instantiate(consentDialogTemplate);
+            var dialog = Instantiate(consentDialogTemplate);
             dialog.OnClose += OnDialogClosed;
             PopupManager.Instance.Show(dialog);
             dialog.Init(isInitialShow);
@@ -76,7 +62,6 @@ namespace GarnoNo
 
         private void OnDialogClosed(PopupBase popup)
         {
-            dialog = null;
             PlayerPrefs.SetInt(AdsConsentKey, AdsConsent ? 1 : 0);
             PlayerPrefs.SetInt(AnalyticsConsentKey, AnalyticsConsent ? 1 : 0);
             ConsentCheckListener?.Invoke();

@@ -44,9 +44,7 @@ namespace GarnoNo.CustomConsentDialog
         private void OnFadeOutComplete()
         {
             gameObject.SetActive(false);
-            var callback = onFadeOutComplete;
-            onFadeOutComplete = null;
-            callback?.Invoke();
+            onFadeOutComplete();
         }
     }
 }
