@@ -46,13 +46,10 @@ public class RubyFlowHandler : MonoBehaviour
 
     private void SpawnRubyFlow(int amount, float duration, int maxCount, Transform from, Transform to, bool twoStep)
     {
-        if (amount <= 0)
-            return;
-
         int count = Math.Min(amount, maxCount);
         // The last gem starts so that it lands when the duration is over.
         float interval = count > 1 ? Math.Max(duration - flightTime, 0) / (count - 1) : 0;
-        float spread = referenceCamera != null ? referenceCamera.orthographicSize * 0.2f : 1f;
+        float spread = referenceCamera.orthographicSize * 0.2f;
 
         for (int i = 0; i < count; i++)
         {
@@ -70,25 +67,19 @@ public class RubyFlowHandler : MonoBehaviour
             yield return null;
         }
 
-        GameObject ruby = null;
-        if (rubyTemplate != null)
-        {
-            ruby = Instantiate(rubyTemplate);
-            ruby.transform.SetParent(transform);
-            ruby.SetActive(true);
-        }
+        var ruby = Instantiate(rubyTemplate);
+        ruby.transform.SetParent(transform);
+        ruby.SetActive(true);
 
         float progress = 0;
         while (progress < 1)
         {
             progress = Math.Min(progress + Time.unscaledDeltaTime / flightTime, 1);
-            if (ruby != null)
-                ruby.transform.position = twoStep ? TwoStepPoint(start, bend, to.position, progress) : CurvePoint(start, bend, to.position, progress);
+            ruby.transform.position = twoStep ? TwoStepPoint(start, bend, to.position, progress) : CurvePoint(start, bend, to.position, progress);
             yield return null;
         }
 
-        if (ruby != null)
-            Destroy(ruby);
+        Destroy(ruby);
         onRubyReach?.Invoke(share);
     }
 

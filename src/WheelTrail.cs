@@ -43,7 +43,6 @@ public class WheelTrail : PoolableObject
 
     public override void Init()
     {
-        iTween.Stop(gameObject);
     }
 
     public override void CleanUp()

@@ -12,7 +12,7 @@ namespace GarnoNo
         /// <summary>
         /// True on notched tall screens (height over width above 2, as on the iPhone X).
         /// </summary>
-        public static bool IsIPhoneX => Screen.width > 0 && (float)Screen.height / Screen.width > 2f;
+        public static bool IsIPhoneX => (float)Screen.height / Screen.width > 2f;
 
         /// <summary>
         /// The angle of the direction from a to b.

@@ -72,7 +72,7 @@ namespace GarnoNo
         {
             if (list.Count == 0)
                 return default;
-            return list[RandomIndex(list.Count)];
+            return list[Random.Range(0, list.Count)];
         }
 
         /// <summary>
@@ -84,12 +84,12 @@ namespace GarnoNo
             T pick = default;
             for (int i = 0; i < maxTries; i++)
             {
-                pick = array[RandomIndex(array.Length)];
+                pick = array[Random.Range(0, array.Length)];
                 if (!IsIn(pick, except))
                     return pick;
             }
             T[] left = Array.FindAll(array, a => !IsIn(a, except));
-            return left.Length > 0 ? left[RandomIndex(left.Length)] : pick;
+            return left.Length > 0 ? left[Random.Range(0, left.Length)] : pick;
         }
 
         private static bool IsIn<T>(T item, T[] list)
@@ -102,16 +102,7 @@ namespace GarnoNo
         /// </summary>
         public static Vector3 NearestPointOnLine(Vector3 point, Ray line)
         {
-            Vector3 origin = line.origin;
-            Vector3 dir = line.direction;
-            Vector3 toPoint = point - origin;
-            float along = toPoint.x * dir.x + toPoint.y * dir.y + toPoint.z * dir.z;
-            return origin + dir * along;
-        }
-
-        private static int RandomIndex(int count)
-        {
-            return Math.Min((int)(Random.value * count), count - 1);
+            return line.origin + line.direction * Vector3.Dot(point - line.origin, line.direction);
         }
     }
 }

@@ -20,7 +20,7 @@ namespace GarnoNo.Haptic
 
         public static void Haptic(HapticTypes type, bool withVibrateFallback = true)
         {
-            if (IsDisabled || type == HapticTypes.None)
+            if (IsDisabled)
                 return;
 
             Debug.Log(withVibrateFallback ? "Haptic: " + type : "Haptic: " + type + " (no vibrate fallback)");

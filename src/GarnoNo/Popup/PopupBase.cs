@@ -15,7 +15,7 @@ namespace GarnoNo.Popup
 
         public UnityAction<PopupBase> OnClose;
 
-        public bool ShowBackground { get; set; } = true;
+        public bool ShowBackground { get; set; }
 
         private bool isClosing;
 
