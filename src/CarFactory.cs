@@ -40,8 +40,7 @@ public class CarFactory : MonoSingleton<CarFactory>
 
     private void SpawnPlayerCar()
     {
-        var setups = CarUserDataManager.Instance.carDetails.List;
-        var setup = setups.FirstOrDefault(c => c.Id == CarUserDataManager.Instance.SelectedCarId) ?? setups[0];
+        var setup = CarUserDataManager.Instance.carDetails.List.First(c => c.Id == CarUserDataManager.Instance.SelectedCarId);
         PlayerCar = SpawnCar(setup, new PlayerControlInput(), 0, string.Empty);
     }
 

@@ -140,11 +140,7 @@ public class CarUserDataManager : MonoSingleton<CarUserDataManager>
     /// </summary>
     public int SelectedCarId
     {
-        get
-        {
-            var defaultCar = carDetails.List.FirstOrDefault(o => o.UnlockType == CarUnlockType.Default);
-            return PlayerPrefs.GetInt(SelectedCarIdKey, defaultCar != null ? defaultCar.Id : 0);
-        }
+        get { return PlayerPrefs.GetInt(SelectedCarIdKey, carDetails.List.First(o => o.UnlockType == CarUnlockType.Default).Id); }
         set { PlayerPrefs.SetInt(SelectedCarIdKey, value); }
     }
 

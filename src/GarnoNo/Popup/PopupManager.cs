@@ -37,8 +37,7 @@ namespace GarnoNo.Popup
 
         private void UpdateBackground()
         {
-            if (background != null)
-                background.SetActive(openPopups.Any(p => p.ShowBackground));
+            background.SetActive(openPopups.Any(p => p.ShowBackground));
         }
     }
 }
