@@ -1,16 +1,13 @@
 // Stands in for the Tenjin attribution SDK's components (BaseTenjin, AndroidTenjin). Written from the game's calls in
 // src/ (Tenjin.cs, TenjinSDKManager, AdsManager, PurchaseManager), not from the SDK. It sends nothing anywhere: it
-// records what it is told and logs it.
-using System.Collections.Generic;
+// keeps the key and the opt-in it is told and logs every call.
 using UnityEngine;
 
 public abstract class BaseTenjin : MonoBehaviour
 {
     public string ApiKey { get; private set; }
     public string SharedSecret { get; private set; }
-    public bool Connected { get; private set; }
     public bool OptedIn { get; private set; }
-    public List<string> Transactions { get; } = new List<string>();
 
     public void Init(string apiKey) => Init(apiKey, null);
 
@@ -21,11 +18,7 @@ public abstract class BaseTenjin : MonoBehaviour
         Debug.Log("Tenjin: init " + apiKey);
     }
 
-    public void Connect()
-    {
-        Connected = true;
-        Debug.Log("Tenjin: connect");
-    }
+    public void Connect() => Debug.Log("Tenjin: connect");
 
     public void OptIn()
     {
@@ -42,9 +35,7 @@ public abstract class BaseTenjin : MonoBehaviour
     public void Transaction(string productId, string currencyCode, int quantity, double unitPrice,
         string transactionId, string receipt, string signature)
     {
-        string line = productId + " " + quantity + " x " + unitPrice + " " + currencyCode;
-        Transactions.Add(line);
-        Debug.Log("Tenjin: transaction " + line);
+        Debug.Log("Tenjin: transaction " + productId + " " + quantity + " x " + unitPrice + " " + currencyCode);
     }
 }
 

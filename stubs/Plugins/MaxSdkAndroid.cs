@@ -16,15 +16,9 @@ public class MaxSdkAndroid : MaxSdkBase
 {
     private static bool hasUserConsent;
 
-    public static string SdkKey { get; private set; }
+    public static void SetSdkKey(string sdkKey) => Debug.Log("MAX: SDK key " + sdkKey);
 
-    public static void SetSdkKey(string sdkKey)
-    {
-        SdkKey = sdkKey;
-        Debug.Log("MAX: SDK key " + sdkKey);
-    }
-
-    public static void InitializeSdk(string[] adUnitIds = null)
+    public static void InitializeSdk()
     {
         Debug.Log("MAX: initialised");
         MaxSdkCallbacks.SdkInitialized(new SdkConfiguration());
@@ -46,7 +40,7 @@ public class MaxSdkAndroid : MaxSdkBase
     }
 
     // The ad plays to its end at once: the reward is granted, then the ad closes.
-    public static void ShowRewardedAd(string adUnitIdentifier, string placement = null)
+    public static void ShowRewardedAd(string adUnitIdentifier)
     {
         Debug.Log("MAX: rewarded ad shown " + adUnitIdentifier);
         MaxSdkCallbacks.RewardedAdPlayed(adUnitIdentifier);
@@ -83,7 +77,7 @@ public static class MaxSdkCallbacks
     }
 }
 
-// Runs the SDK's answers on the next frame, from a hidden object kept across scene loads.
+// Runs the SDK's answers on the next frame, from an object kept across scene loads.
 sealed class MaxSdkRunner : MonoBehaviour
 {
     static MaxSdkRunner runner;
@@ -94,7 +88,7 @@ sealed class MaxSdkRunner : MonoBehaviour
         if (runner == null)
         {
             pending.Clear(); // answers left from an engine reset
-            var go = new GameObject("MaxSdk") { hideFlags = HideFlags.HideAndDontSave };
+            var go = new GameObject("MaxSdk");
             DontDestroyOnLoad(go);
             runner = go.AddComponent<MaxSdkRunner>();
         }

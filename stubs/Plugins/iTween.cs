@@ -8,17 +8,14 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
+    // The ease types the game uses; easeInQuad first, as in iTween, for the Inspector fields left at their default.
     public enum EaseType
     {
-        easeInQuad, easeOutQuad, easeInOutQuad, easeInCubic, easeOutCubic, easeInOutCubic,
-        easeInQuart, easeOutQuart, easeInOutQuart, easeInQuint, easeOutQuint, easeInOutQuint,
-        easeInSine, easeOutSine, easeInOutSine, easeInExpo, easeOutExpo, easeInOutExpo,
-        easeInCirc, easeOutCirc, easeInOutCirc, linear, spring,
-        easeInBounce, easeOutBounce, easeInOutBounce, easeInBack, easeOutBack, easeInOutBack,
-        easeInElastic, easeOutElastic, easeInOutElastic, punch
+        easeInQuad, easeInOutQuad, easeInSine, easeOutSine, easeInOutSine, easeOutExpo,
+        easeInCirc, easeOutCirc, linear, easeInBack, easeOutBack, easeOutElastic
     }
 
-    public enum LoopType { none, loop, pingPong }
+    public enum LoopType { none, pingPong }
 
     private enum Kind { Value, Scale, Move, Rotate, Shake }
 
@@ -29,7 +26,6 @@ public class iTween : MonoBehaviour
     private EaseType ease;
     private LoopType loop;
     private bool unscaled, local, started, stopped, backwards;
-    private GameObject owner;
     private object proto;            // the boxed "from" value, gives the type handed to onupdate
     private float[] from, to;
 
@@ -69,7 +65,6 @@ public class iTween : MonoBehaviour
 
         var tween = target.AddComponent<iTween>();
         tween.kind = kind;
-        tween.owner = target;
         tween.args = a;
         tween.tweenName = a["name"] as string;
         tween.duration = Num(a["time"], 1f);
@@ -118,11 +113,11 @@ public class iTween : MonoBehaviour
         if (loop == LoopType.none)
         {
             Kill();
-            Send("oncomplete", args["oncompleteparams"]);
+            Send("oncomplete", null);
             return;
         }
         elapsed = 0;
-        if (loop == LoopType.pingPong) backwards = !backwards;
+        backwards = !backwards;
     }
 
     private void Begin()
@@ -136,7 +131,6 @@ public class iTween : MonoBehaviour
             return;
         }
 
-        proto = Vector3.zero;
         Vector3 cur = kind == Kind.Scale ? transform.localScale
             : kind == Kind.Move ? (local ? transform.localPosition : transform.position)
             : (local ? transform.localEulerAngles : transform.eulerAngles);
@@ -168,11 +162,9 @@ public class iTween : MonoBehaviour
     private void Send(string key, object value)
     {
         if (!(args[key] is string method)) return;
-        GameObject target = args[key + "target"] as GameObject;
-        if ((object)target == null) target = owner;
+        GameObject target = args[key + "target"] as GameObject ?? gameObject;
         if (target == null) return;
-        if (value == null) target.SendMessage(method);
-        else target.SendMessage(method, value);
+        target.SendMessage(method, value);
     }
 
     private static float[] Parts(object o)
@@ -180,7 +172,6 @@ public class iTween : MonoBehaviour
         switch (o)
         {
             case Vector2 v: return new[] { v.x, v.y };
-            case Vector3 v: return new[] { v.x, v.y, v.z };
             case Color c: return new[] { c.r, c.g, c.b, c.a };
             default: return new[] { Convert.ToSingle(o) };
         }
@@ -191,7 +182,6 @@ public class iTween : MonoBehaviour
         switch (proto)
         {
             case Vector2 _: return new Vector2(v[0], v[1]);
-            case Vector3 _: return new Vector3(v[0], v[1], v[2]);
             case Color _: return new Color(v[0], v[1], v[2], v[3]);
             default: return v[0];
         }
@@ -200,66 +190,22 @@ public class iTween : MonoBehaviour
     // Easing curves on progress p in [0, 1]: 0 at the start, 1 at the end (back and elastic overshoot).
     private static float Ease(EaseType type, float p)
     {
-        const float pi = MathF.PI, c1 = 1.70158f, c2 = c1 * 1.525f, c3 = c1 + 1;
+        const float pi = MathF.PI, c1 = 1.70158f, c3 = c1 + 1;
         switch (type)
         {
-            case EaseType.linear: return p;
-            case EaseType.easeInQuad: return In(p, 2);
-            case EaseType.easeOutQuad: return Out(p, 2);
-            case EaseType.easeInOutQuad: return InOut(p, 2);
-            case EaseType.easeInCubic: return In(p, 3);
-            case EaseType.easeOutCubic: return Out(p, 3);
-            case EaseType.easeInOutCubic: return InOut(p, 3);
-            case EaseType.easeInQuart: return In(p, 4);
-            case EaseType.easeOutQuart: return Out(p, 4);
-            case EaseType.easeInOutQuart: return InOut(p, 4);
-            case EaseType.easeInQuint: return In(p, 5);
-            case EaseType.easeOutQuint: return Out(p, 5);
-            case EaseType.easeInOutQuint: return InOut(p, 5);
+            case EaseType.easeInQuad: return p * p;
+            case EaseType.easeInOutQuad: return p < .5f ? 2 * p * p : 1 - (2 - 2 * p) * (2 - 2 * p) / 2;
             case EaseType.easeInSine: return 1 - MathF.Cos(p * pi / 2);
             case EaseType.easeOutSine: return MathF.Sin(p * pi / 2);
             case EaseType.easeInOutSine: return (1 - MathF.Cos(p * pi)) / 2;
-            case EaseType.easeInExpo: return p <= 0 ? 0 : MathF.Pow(2, 10 * p - 10);
             case EaseType.easeOutExpo: return p >= 1 ? 1 : 1 - MathF.Pow(2, -10 * p);
-            case EaseType.easeInOutExpo:
-                return p <= 0 ? 0 : p >= 1 ? 1 : p < .5f ? MathF.Pow(2, 20 * p - 10) / 2 : (2 - MathF.Pow(2, 10 - 20 * p)) / 2;
             case EaseType.easeInCirc: return 1 - MathF.Sqrt(1 - p * p);
             case EaseType.easeOutCirc: return MathF.Sqrt(1 - (p - 1) * (p - 1));
-            case EaseType.easeInOutCirc:
-                return p < .5f ? (1 - MathF.Sqrt(1 - 4 * p * p)) / 2 : (MathF.Sqrt(1 - (2 - 2 * p) * (2 - 2 * p)) + 1) / 2;
             case EaseType.easeInBack: return c3 * p * p * p - c1 * p * p;
             case EaseType.easeOutBack: return 1 + c3 * MathF.Pow(p - 1, 3) + c1 * (p - 1) * (p - 1);
-            case EaseType.easeInOutBack:
-                return p < .5f ? 4 * p * p * ((c2 + 1) * 2 * p - c2) / 2
-                    : ((2 * p - 2) * (2 * p - 2) * ((c2 + 1) * (2 * p - 2) + c2) + 2) / 2;
-            case EaseType.easeInElastic:
-                return p <= 0 ? 0 : p >= 1 ? 1 : -MathF.Pow(2, 10 * p - 10) * MathF.Sin((10 * p - 10.75f) * 2 * pi / 3);
             case EaseType.easeOutElastic:
                 return p <= 0 ? 0 : p >= 1 ? 1 : MathF.Pow(2, -10 * p) * MathF.Sin((10 * p - .75f) * 2 * pi / 3) + 1;
-            case EaseType.easeInOutElastic:
-                return p <= 0 ? 0 : p >= 1 ? 1 : p < .5f
-                    ? -MathF.Pow(2, 20 * p - 10) * MathF.Sin((20 * p - 11.125f) * 2 * pi / 4.5f) / 2
-                    : MathF.Pow(2, 10 - 20 * p) * MathF.Sin((20 * p - 11.125f) * 2 * pi / 4.5f) / 2 + 1;
-            case EaseType.easeInBounce: return 1 - Bounce(1 - p);
-            case EaseType.easeOutBounce: return Bounce(p);
-            case EaseType.easeInOutBounce: return p < .5f ? (1 - Bounce(1 - 2 * p)) / 2 : (1 + Bounce(2 * p - 1)) / 2;
-            case EaseType.spring: return 1 - MathF.Cos(4.5f * pi * p) * MathF.Exp(-6 * p);
-            case EaseType.punch: return MathF.Sin(3 * pi * p) * (1 - p);
-            default: return p;
+            default: return p; // linear
         }
-    }
-
-    private static float In(float p, int n) => MathF.Pow(p, n);
-    private static float Out(float p, int n) => 1 - MathF.Pow(1 - p, n);
-    private static float InOut(float p, int n) => p < .5f ? MathF.Pow(2, n - 1) * MathF.Pow(p, n) : 1 - MathF.Pow(2 - 2 * p, n) / 2;
-
-    private static float Bounce(float p)
-    {
-        const float n = 7.5625f, d = 2.75f;
-        if (p < 1 / d) return n * p * p;
-        if (p < 2 / d) { p -= 1.5f / d; return n * p * p + .75f; }
-        if (p < 2.5f / d) { p -= 2.25f / d; return n * p * p + .9375f; }
-        p -= 2.625f / d;
-        return n * p * p + .984375f;
     }
 }

@@ -15,11 +15,9 @@ namespace UnityEngine
         /// <summary>The method names called on the activity, in order.</summary>
         public static readonly List<string> Calls = new List<string>();
 
-        readonly string className;
         readonly bool activity;
 
-        public AndroidJavaObject(string className, params object[] args) { this.className = className; }
-        AndroidJavaObject(string className, bool activity) { this.className = className; this.activity = activity; }
+        internal AndroidJavaObject(bool activity) { this.activity = activity; }
 
         internal static void Clear() { Channel = "oppo"; Calls.Clear(); }
 
@@ -29,17 +27,8 @@ namespace UnityEngine
             var r = Answer(methodName, args);
             return r is ReturnType t ? t : default;
         }
-        public void CallStatic(string methodName, params object[] args) { }
-        public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) => default;
-        public FieldType Get<FieldType>(string fieldName) => default;
-        public void Set<FieldType>(string fieldName, FieldType val) { }
-        public FieldType GetStatic<FieldType>(string fieldName)
-        {
-            if (className == "com.unity3d.player.UnityPlayer" && fieldName == "currentActivity" && typeof(FieldType) == typeof(AndroidJavaObject))
-                return (FieldType)(object)new AndroidJavaObject("android.app.Activity", true);
-            return default;
-        }
-        public void SetStatic<FieldType>(string fieldName, FieldType val) { }
+        // The only static field asked for is UnityPlayer.currentActivity.
+        public FieldType GetStatic<FieldType>(string fieldName) => (FieldType)(object)new AndroidJavaObject(true);
         public void Dispose() { }
 
         object Answer(string methodName, object[] args)
@@ -68,7 +57,6 @@ namespace UnityEngine
 
     public class AndroidJavaClass : AndroidJavaObject
     {
-        public AndroidJavaClass(string className) : base(className) { }
+        public AndroidJavaClass(string className) : base(false) { }
     }
-
 }

@@ -14,17 +14,11 @@ namespace UnityEngine
         static readonly Assembly unity = typeof(Object).Assembly;
         static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
 
-        internal static Object Instantiate(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
+        // The original is a GameObject or one of its components (the game instantiates nothing else). The clone
+        // keeps the original's world position and rotation and has no parent.
+        internal static Object Instantiate(Object original)
         {
-            if (original is null || !original.alive) throw new ArgumentException("The Object you want to instantiate is null.");
-            var srcGo = original as GameObject ?? (original as Component)?.gameObject;
-            if (srcGo == null)
-            {
-                var copy = (Object)New(original.GetType());
-                CopyFields(original, copy, new Dictionary<object, object>(ReferenceEqualityComparer.Instance), 0);
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
+            var srcGo = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             var go = CloneTree(srcGo, map);
             go.name = srcGo.name + "(Clone)";
@@ -32,13 +26,7 @@ namespace UnityEngine
                 if (kv.Key is Component c && !(c is Transform) || kv.Key is RectTransform) CopyFields(kv.Key, kv.Value, map, 0);
 
             var src = srcGo.transform; var t = go.transform;
-            if (parent != null && parent.alive)
-            {
-                t.m_Parent = parent; parent.m_Children.Add(t);
-                Engine.SetKept(t, parent.gameObject.kept);
-            }
-            if (position.HasValue) { t.position = position.Value; t.rotation = rotation.Value; }
-            else if (parent == null || worldSpace) { t.position = src.position; t.rotation = src.rotation; }
+            t.position = src.position; t.rotation = src.rotation;
             if (go.activeInHierarchy) Engine.ActivateTree(go);
             return original is GameObject ? (Object)go : (Object)map[original];
         }

@@ -13,83 +13,52 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         [NonSerialized] internal bool awoken, started, enabledCalled;
-        public bool useGUILayout { get; set; } = true;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-        public void StopCoroutine(IEnumerator routine) { foreach (var c in Engine.coroutines) if (c.owner == this && c.root == routine) c.done = true; }
-        public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == this) routine.done = true; }
-        public void StopAllCoroutines() => Engine.StopCoroutines(this);
 
-        public void Invoke(string methodName, float time) => Engine.invokes.Add(new Engine.Invocation { owner = this, name = methodName, due = Time.timeAsDouble + time, rate = -1 });
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.invokes.Add(new Engine.Invocation { owner = this, name = methodName, due = Time.timeAsDouble + time, rate = repeatRate });
-        public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.owner == this);
-        public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.owner == this && i.name == methodName);
-        public bool IsInvoking() => Engine.invokes.Any(i => i.owner == this);
-        public bool IsInvoking(string methodName) => Engine.invokes.Any(i => i.owner == this && i.name == methodName);
+        public void Invoke(string methodName, float time) => Engine.invokes.Add(new Engine.Invocation { owner = this, name = methodName, due = Time.timeAsDouble + time });
 
         public static void print(object message) => Debug.Log(message);
     }
 
-    public class YieldInstruction { }
-    public sealed class WaitForSeconds : YieldInstruction { internal float m_Seconds; public WaitForSeconds(float seconds) { m_Seconds = seconds; } }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-    public sealed class Coroutine : YieldInstruction
+    public sealed class WaitForSeconds { internal float m_Seconds; public WaitForSeconds(float seconds) { m_Seconds = seconds; } }
+    public sealed class WaitForEndOfFrame { }
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
-        internal IEnumerator root;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done;
         internal Wait wait;
         internal double until;
         internal int frame;
-        internal Coroutine waitFor;
-        internal enum Wait { Frame, Seconds, EndOfFrame, Fixed, Coroutine }
-    }
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public virtual void Reset() { }
+        internal enum Wait { Frame, Seconds, EndOfFrame }
     }
 
     // Unity messages by name, found by reflection (private and inherited ones too) and cached per type.
     internal static class Messages
     {
-        sealed class Entry { public MethodInfo m; public int n; public Type pt; }
-        static readonly Dictionary<(Type, string, bool), Entry> cache = new Dictionary<(Type, string, bool), Entry>();
+        static readonly Dictionary<(Type, string, bool), MethodInfo> cache = new Dictionary<(Type, string, bool), MethodInfo>();
         const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-        static Entry Get(Type type, string name, bool withArg)
+        // The nearest declaration of that name with at most one parameter, the asked-for count first.
+        static MethodInfo Get(Type type, string name, bool withArg)
         {
-            if (cache.TryGetValue((type, name, withArg), out var e)) return e;
-            for (var t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject) && t != typeof(Object); t = t.BaseType)
+            if (cache.TryGetValue((type, name, withArg), out var m)) return m;
+            for (var t = type; m == null && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject); t = t.BaseType)
             {
-                var ms = t.GetMethods(Flags).Where(x => x.Name == name && x.GetParameters().Length <= 1 && !x.IsGenericMethodDefinition).ToList();
-                if (ms.Count == 0) continue;
-                var m = ms.FirstOrDefault(x => x.GetParameters().Length == (withArg ? 1 : 0)) ?? ms[0];
-                var ps = m.GetParameters();
-                e = new Entry { m = m, n = ps.Length, pt = ps.Length == 1 ? ps[0].ParameterType : null };
-                break;
+                var ms = t.GetMethods(Flags).Where(x => x.Name == name && x.GetParameters().Length <= 1).ToList();
+                if (ms.Count > 0) m = ms.FirstOrDefault(x => x.GetParameters().Length == (withArg ? 1 : 0)) ?? ms[0];
             }
-            return cache[(type, name, withArg)] = e;
+            return cache[(type, name, withArg)] = m;
         }
 
-        // Calls the message; returns whether the target has it. Exceptions are logged, as Unity does.
+        // Calls the message (a value-type parameter gets its default for a null arg); returns whether the
+        // target has it. Exceptions are logged, as Unity does.
         internal static bool Call(object target, string name, bool withArg, object arg)
         {
-            var e = Get(target.GetType(), name, withArg);
-            if (e == null) return false;
-            object[] args = null;
-            if (e.n == 1)
-            {
-                if (arg == null && e.pt.IsValueType) arg = Activator.CreateInstance(e.pt);
-                else if (arg != null && !e.pt.IsInstanceOfType(arg) && arg is IConvertible && (e.pt.IsPrimitive || e.pt == typeof(string)))
-                    try { arg = Convert.ChangeType(arg, e.pt); } catch (Exception) { }
-                args = new[] { arg };
-            }
-            try { e.m.Invoke(target, args); }
+            var m = Get(target.GetType(), name, withArg);
+            if (m == null) return false;
+            try { m.Invoke(target, m.GetParameters().Length == 1 ? new[] { arg } : null); }
             catch (TargetInvocationException x) { Debug.LogException(x.InnerException ?? x); }
             catch (Exception x) { Debug.LogException(x); }
             return true;
@@ -105,9 +74,8 @@ namespace UnityEngine
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<Invocation> invokes = new List<Invocation>();
         internal static readonly List<Object> pendingDestroys = new List<Object>();
-        internal static readonly List<(Object obj, double time)> delayedDestroys = new List<(Object, double)>();
         internal static bool loading;
-        internal class Invocation { public MonoBehaviour owner; public string name; public double due; public float rate; }
+        internal class Invocation { public MonoBehaviour owner; public string name; public double due; }
 
         internal static void AttachRaw(GameObject go, Component c)
         {
@@ -119,17 +87,9 @@ namespace UnityEngine
 
         internal static Component AddComponent(GameObject go, Type type)
         {
-            if (go is null || !go.alive) return null;
-            if (type == typeof(Transform) || (type == typeof(RectTransform) && go.transform is RectTransform)) return go.transform;
-            if (type == typeof(RectTransform)) return ReplaceTransform(go);
-            if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract)
-            {
-                Debug.LogError($"AddComponent: '{type}' is not a component type that can be added.");
-                return null;
-            }
+            if (type == typeof(RectTransform)) return go.transform as RectTransform ?? ReplaceTransform(go);
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var t in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (t != null && !t.IsAbstract && go.GetComponent(t) == null) AddComponent(go, t);
+                if (go.GetComponent(rc.m_Type0) == null) AddComponent(go, rc.m_Type0);
             var c = (Component)Activator.CreateInstance(type, true);
             AttachRaw(go, c);
             if (go.activeInHierarchy) ActivateComponent(c);
@@ -186,12 +146,6 @@ namespace UnityEngine
                 if (ch.m_GameObject.m_Active) DeactivateTree(ch.m_GameObject);
         }
 
-        internal static void Enable(MonoBehaviour mb)
-        {
-            if (loading) return;
-            ActivateComponent(mb);
-        }
-
         internal static void Disable(MonoBehaviour mb)
         {
             if (!mb.enabledCalled) return;
@@ -212,16 +166,8 @@ namespace UnityEngine
             foreach (var ch in t.m_Children) SetKept(ch, kept);
         }
 
-        internal static IEnumerable<Object> FindObjects(Type type, bool includeInactive)
-        {
-            foreach (var go in gameObjects.ToArray())
-                if (go.alive && (includeInactive || go.activeInHierarchy))
-                {
-                    if (type.IsInstanceOfType(go)) yield return go;
-                    foreach (var c in go.components)
-                        if (c.alive && type.IsInstanceOfType(c)) yield return c;
-                }
-        }
+        internal static IEnumerable<T> FindObjects<T>() =>
+            gameObjects.ToArray().Where(go => go.alive && go.activeInHierarchy).SelectMany(go => go.GetComponents<T>());
 
         // ---- destruction ----
         internal static void ProcessDestroys()
@@ -245,8 +191,6 @@ namespace UnityEngine
                     go.transform.m_Parent?.m_Children.Remove(go.transform);
                     go.transform.m_Parent = null;
                     Kill(go);
-                    break;
-                case Transform _:
                     break;
                 case Component c:
                     if (c is MonoBehaviour mb)
@@ -285,13 +229,7 @@ namespace UnityEngine
         // ---- coroutines ----
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            if (routine == null) { Debug.LogError("StartCoroutine: routine is null"); return null; }
-            if (!owner.alive || !owner.m_GameObject.activeInHierarchy)
-            {
-                Debug.LogError($"Coroutine couldn't be started because the the game object '{owner.name}' is inactive!");
-                return null;
-            }
-            var c = new Coroutine { owner = owner, root = routine };
+            var c = new Coroutine { owner = owner };
             c.stack.Push(routine);
             coroutines.Add(c);
             Advance(c);
@@ -324,10 +262,6 @@ namespace UnityEngine
                 {
                     case WaitForSeconds w: c.wait = Coroutine.Wait.Seconds; c.until = Time.timeAsDouble + w.m_Seconds; return;
                     case WaitForEndOfFrame _: c.wait = Coroutine.Wait.EndOfFrame; return;
-                    case WaitForFixedUpdate _: c.wait = Coroutine.Wait.Fixed; return;
-                    case Coroutine other:
-                        if (other.done) continue;
-                        c.wait = Coroutine.Wait.Coroutine; c.waitFor = other; return;
                     case IEnumerator nested: c.stack.Push(nested); continue;
                     default: c.wait = Coroutine.Wait.Frame; return;
                 }
@@ -344,7 +278,6 @@ namespace UnityEngine
                 {
                     case Coroutine.Wait.Frame: ready = phase == Coroutine.Wait.Frame && Time.frameCount > c.frame; break;
                     case Coroutine.Wait.Seconds: ready = phase == Coroutine.Wait.Frame && Time.frameCount > c.frame && Time.timeAsDouble >= c.until - 1e-9; break;
-                    case Coroutine.Wait.Coroutine: ready = phase == Coroutine.Wait.Frame && c.waitFor.done; break;
                     default: ready = c.wait == phase; break;
                 }
                 if (ready) Advance(c);
@@ -357,12 +290,10 @@ namespace UnityEngine
             foreach (var i in invokes.ToArray())
             {
                 if (!invokes.Contains(i) || Time.timeAsDouble < i.due - 1e-9) continue;
-                if (i.rate > 0) i.due += i.rate; else invokes.Remove(i);
+                invokes.Remove(i);
                 if (i.owner.alive) Messages.Call(i.owner, i.name, false, null);
             }
             invokes.RemoveAll(i => !i.owner.alive);
-            foreach (var d in delayedDestroys.ToArray())
-                if (Time.timeAsDouble >= d.time - 1e-9) { delayedDestroys.Remove(d); Object.Destroy(d.obj); }
         }
 
         // ---- the per-frame messages ----
@@ -394,7 +325,7 @@ namespace UnityEngine
         {
             foreach (var go in gameObjects) { go.alive = false; foreach (var c in go.components) c.alive = false; }
             gameObjects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear();
-            pendingDestroys.Clear(); delayedDestroys.Clear();
+            pendingDestroys.Clear();
             loading = false;
         }
     }
@@ -419,7 +350,7 @@ namespace UnityEngine
                 Time.frameDelta = deltaTime * Time.timeScale;
 
                 fixedAccumulator += Time.frameDelta;
-                while (Time.fixedDeltaTime > 0 && fixedAccumulator >= Time.fixedDeltaTime - 1e-7)
+                while (fixedAccumulator >= Time.fixedDeltaTime - 1e-7)
                 {
                     fixedAccumulator -= Time.fixedDeltaTime;
                     Time.fixedTimeD += Time.fixedDeltaTime;
@@ -429,7 +360,6 @@ namespace UnityEngine
                         Engine.StartPending();
                         Physics2D.Simulate(Time.fixedDeltaTime);
                         Engine.Broadcast("FixedUpdate");
-                        Engine.ResumeCoroutines(Coroutine.Wait.Fixed);
                         Engine.ProcessDestroys();
                     }
                     finally { Time.inFixed = false; }
@@ -462,18 +392,9 @@ namespace UnityEngine
             Input.Clear();
             PlayerPrefs.Clear();
             AudioListener.volume = 1f;
-            AudioListener.pause = false;
             AndroidJavaObject.Clear();
             TMPro.TMP_TextUtilities.PointerLink = null;
-            UnityEngine.EventSystems.EventSystem.selected = null;
-        }
-
-        /// <summary>Sends OnApplicationPause(paused) to every active behaviour, as when the app goes to or returns from the background.</summary>
-        public static void SetApplicationPause(bool paused)
-        {
-            foreach (var mb in Engine.behaviours.ToArray())
-                if (mb.alive && mb.m_GameObject.activeInHierarchy) Messages.Call(mb, "OnApplicationPause", true, paused);
-            if (paused) PlayerPrefs.Save();
+            UnityEngine.UI.Selectable.selected = null;
         }
     }
 
@@ -482,24 +403,17 @@ namespace UnityEngine
         internal static double gameTime, unscaled, fixedTimeD;
         internal static float frameDelta, unscaledDelta;
         internal static bool inFixed;
-        static float scale = 1f;
         internal static double timeAsDouble => inFixed ? fixedTimeD : gameTime;
         public static float time => (float)timeAsDouble;
         public static float deltaTime => inFixed ? fixedDeltaTime : frameDelta;
         public static float unscaledDeltaTime => unscaledDelta;
-        public static float unscaledTime => (float)unscaled;
-        public static float realtimeSinceStartup => (float)unscaled;
-        public static float fixedTime => (float)fixedTimeD;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
-        public static float timeScale { get => scale; set => scale = Math.Max(0f, value); }
+        public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
-        public static float timeSinceLevelLoad => (float)(gameTime - levelLoad);
-        internal static double levelLoad;
         internal static void Clear()
         {
-            gameTime = unscaled = fixedTimeD = levelLoad = 0; frameDelta = unscaledDelta = 0; inFixed = false;
-            scale = 1f; fixedDeltaTime = 0.02f; frameCount = 0;
+            gameTime = unscaled = fixedTimeD = 0; frameDelta = unscaledDelta = 0; inFixed = false;
+            timeScale = 1f; fixedDeltaTime = 0.02f; frameCount = 0;
         }
     }
 
@@ -513,10 +427,9 @@ namespace UnityEngine
     /// <summary>Input as the host sets it (SetMouseButton, SetMousePosition, PressKey).</summary>
     public static class Input
     {
-        static readonly bool[] held = new bool[3], last = new bool[3], down = new bool[3], up = new bool[3];
+        static readonly bool[] held = new bool[3], last = new bool[3], down = new bool[3];
         static readonly HashSet<KeyCode> pending = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>();
         public static Vector3 mousePosition { get; private set; }
-        public static int touchCount => 0;
 
         public static void SetMouseButton(int button, bool isHeld) => held[button] = isHeld;
         public static void SetMousePosition(Vector3 pos) => mousePosition = pos;
@@ -524,19 +437,16 @@ namespace UnityEngine
 
         public static bool GetMouseButton(int button) => held[button];
         public static bool GetMouseButtonDown(int button) => down[button];
-        public static bool GetMouseButtonUp(int button) => up[button];
-        public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key) || (key >= KeyCode.Mouse0 && key <= KeyCode.Mouse2 && down[key - KeyCode.Mouse0]);
-        public static bool GetKey(KeyCode key) => keysDown.Contains(key) || (key >= KeyCode.Mouse0 && key <= KeyCode.Mouse2 && held[key - KeyCode.Mouse0]);
-        public static bool GetKeyUp(KeyCode key) => key >= KeyCode.Mouse0 && key <= KeyCode.Mouse2 && up[key - KeyCode.Mouse0];
+        public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
 
         internal static void BeginFrame()
         {
-            for (int i = 0; i < 3; i++) { down[i] = held[i] && !last[i]; up[i] = !held[i] && last[i]; last[i] = held[i]; }
+            for (int i = 0; i < 3; i++) { down[i] = held[i] && !last[i]; last[i] = held[i]; }
             keysDown.Clear(); keysDown.UnionWith(pending); pending.Clear();
         }
         internal static void Clear()
         {
-            for (int i = 0; i < 3; i++) held[i] = last[i] = down[i] = up[i] = false;
+            for (int i = 0; i < 3; i++) held[i] = last[i] = down[i] = false;
             pending.Clear(); keysDown.Clear(); mousePosition = Vector3.zero;
         }
     }
@@ -580,32 +490,18 @@ namespace UnityEngine
         internal static void Clear() { prefs.Clear(); path = null; }
 
         public static bool HasKey(string key) => prefs.ContainsKey(key);
-        public static void DeleteKey(string key) => prefs.Remove(key);
         public static void DeleteAll() => prefs.Clear();
         public static void SetInt(string key, int value) => prefs[key] = ('i', value.ToString(System.Globalization.CultureInfo.InvariantCulture));
         public static void SetFloat(string key, float value) => prefs[key] = ('f', value.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
         public static void SetString(string key, string value) => prefs[key] = ('s', value ?? "");
         public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) => prefs.TryGetValue(key, out var v) && v.type == 'i' ? int.Parse(v.value, System.Globalization.CultureInfo.InvariantCulture) : defaultValue;
-        public static float GetFloat(string key) => GetFloat(key, 0f);
         public static float GetFloat(string key, float defaultValue) => prefs.TryGetValue(key, out var v) && v.type == 'f' ? float.Parse(v.value, System.Globalization.CultureInfo.InvariantCulture) : defaultValue;
-        public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => prefs.TryGetValue(key, out var v) && v.type == 's' ? v.value : defaultValue;
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
-    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
-
     public static class Application
     {
-        public static RuntimePlatform platform => RuntimePlatform.Android;
-        public static bool isPlaying => true;
-        public static bool isEditor => false;
-        public static bool isMobilePlatform => true;
-        public static string version => "1.0";
-        public static int targetFrameRate { get; set; } = -1;
-        public static string persistentDataPath => Path.GetTempPath();
-        public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
         public static void OpenURL(string url) => Debug.Log("Application.OpenURL: " + url);
         public static event Action quitting;
         public static void Quit() { Debug.Log("Application.Quit"); PlayerPrefs.Save(); quitting?.Invoke(); }
@@ -614,47 +510,22 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; private set; } = 1080;
-        public static int height { get; private set; } = 1920;
-        public static Rect safeArea => new Rect(0, 0, width, height);
-        public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; }
+        public static int width => 1080;
+        public static int height => 1920;
     }
-
-
-
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single = 0, Additive = 1 }
-
-    public struct Scene
-    {
-        public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
-        public bool IsValid() => !string.IsNullOrEmpty(name);
-        public override string ToString() => name;
-    }
-
     /// <summary>Scenes are built by builders the host registers; LoadScene runs one after clearing the scene.</summary>
     public static class SceneManager
     {
         static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
-        static readonly List<string> order = new List<string>();
         static string pending;
-        static Scene active;
-        public static event UnityEngine.Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
-        public static void RegisterBuilder(string sceneName, Action build)
-        {
-            builders[sceneName] = build;
-            if (!order.Contains(sceneName)) order.Add(sceneName);
-        }
-        public static Scene GetActiveScene() => active;
-        internal static Scene SceneFor(GameObject go) => go.kept ? new Scene { name = "DontDestroyOnLoad", buildIndex = -1 } : active;
+        public static void RegisterBuilder(string sceneName, Action build) => builders[sceneName] = build;
 
-        public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
-        public static void LoadScene(string sceneName, LoadSceneMode mode)
+        public static void LoadScene(string sceneName)
         {
             if (EngineLoop.inFrame) pending = sceneName;
             else Load(sceneName);
@@ -673,18 +544,15 @@ namespace UnityEngine.SceneManagement
             if (!builders.TryGetValue(sceneName, out var build)) { Debug.LogError($"Scene '{sceneName}' couldn't be loaded: no builder registered."); return; }
             Engine.ProcessDestroys();
             foreach (var go in Engine.gameObjects.ToArray())
-                if (go.alive && go.transform.parent == null && !go.kept && (go.hideFlags & HideFlags.DontSave) == 0) Engine.DestroyNow(go);
+                if (go.alive && go.transform.parent == null && !go.kept) Engine.DestroyNow(go);
             Engine.Purge();
-            active = new Scene { name = sceneName, buildIndex = order.IndexOf(sceneName) };
-            Time.levelLoad = Time.gameTime;
             Engine.loading = true;
             try { build(); }
             catch (Exception e) { Debug.LogException(e); }
             finally { Engine.loading = false; }
             Engine.AwakeAll();
-            sceneLoaded?.Invoke(active, LoadSceneMode.Single);
         }
 
-        internal static void Clear() { pending = null; active = default; }
+        internal static void Clear() => pending = null;
     }
 }

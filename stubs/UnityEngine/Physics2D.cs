@@ -6,25 +6,18 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
-    public enum ForceMode2D { Force = 0, Impulse = 1 }
+    public enum RigidbodyType2D { Dynamic = 0, Static = 2 }
 
     public struct LayerMask
     {
-        // Unity's built-in layers and the layers this game's scripts name.
+        // The layers this game's scripts name.
         static readonly string[] names = new string[32];
         static LayerMask()
         {
-            names[0] = "Default"; names[1] = "TransparentFX"; names[2] = "Ignore Raycast"; names[4] = "Water"; names[5] = "UI";
             names[8] = "Car"; names[9] = "OverCar"; names[10] = "DeathCar"; names[11] = "AIFlingGuide";
-            names[12] = "AIReleaseGuide"; names[13] = "AIEarlyReleaseGuide"; names[14] = "Road"; names[15] = "OverRoad";
+            names[12] = "AIReleaseGuide"; names[13] = "AIEarlyReleaseGuide";
         }
-        int m_Mask;
-        public int value { get => m_Mask; set => m_Mask = value; }
-        public static implicit operator int(LayerMask m) => m.m_Mask;
-        public static implicit operator LayerMask(int i) => new LayerMask { m_Mask = i };
         public static int NameToLayer(string layerName) => Array.IndexOf(names, layerName);
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
         public static int GetMask(params string[] layerNames)
         {
             int m = 0;
@@ -38,36 +31,24 @@ namespace UnityEngine
         public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
         public Vector2 velocity;
         public float angularVelocity;
-        public float mass = 1f, drag, angularDrag = 0.05f, gravityScale = 1f;
-        public bool simulated = true, freezeRotation, useFullKinematicContacts;
-        [NonSerialized] internal Vector2? movePosition;
-        [NonSerialized] internal float? moveRotation;
+        public float gravityScale = 1f; // kept only: there is no gravity in this top-down game
 
         public Rigidbody2D() { Physics2D.bodies.Add(this); }
-        public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
         public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
         public float rotation { get => transform.eulerAngles.z; set => transform.rotation = Quaternion.Euler(0, 0, value); }
-        public void AddForce(Vector2 f) => AddForce(f, ForceMode2D.Force);
-        // Approximation: both modes change the velocity at once by force / mass (Unity's Force mode spreads it over a step).
-        public void AddForce(Vector2 f, ForceMode2D mode) { if (bodyType == RigidbodyType2D.Dynamic) velocity += f / mass; }
-        public void MovePosition(Vector2 p) => movePosition = p;
-        public void MoveRotation(float angle) => moveRotation = angle;
-        internal bool Moves => alive && simulated && bodyType != RigidbodyType2D.Static && gameObject.activeInHierarchy;
+        // Approximation: the velocity changes at once by the force (mass 1; Unity spreads it over a step).
+        public void AddForce(Vector2 f) { if (bodyType == RigidbodyType2D.Dynamic) velocity += f; }
+        internal bool Moves => alive && bodyType != RigidbodyType2D.Static && gameObject.activeInHierarchy;
     }
 
-    public class Rigidbody : Component
-    {
-        public Vector3 velocity, angularVelocity;
-        public bool isKinematic;
-    }
+    public class Rigidbody : Component { }
 
     public abstract class Collider2D : Behaviour
     {
-        public bool isTrigger, usedByEffector;
+        public bool isTrigger;
         public Vector2 offset;
         protected Collider2D() { Physics2D.colliders.Add(this); }
         public Rigidbody2D attachedRigidbody => gameObject?.GetComponentInParent<Rigidbody2D>(true);
-        public bool OverlapPoint(Vector2 point) { Prepare(); return Overlaps(new Circle(point, 0f)); }
         internal bool Active => alive && m_Enabled && gameObject.activeInHierarchy;
         internal Vector2 Center => transform.TransformPoint(offset);
         [NonSerialized] internal Vector2 wc;
@@ -111,31 +92,19 @@ namespace UnityEngine
         [NonSerialized] internal bool configured;
         [NonSerialized] internal float distance;
         Rigidbody2D m_ConnectedBody;
-        public bool enableCollision, autoConfigureConnectedAnchor = true;
         protected Joint2D() { Physics2D.joints.Add(this); }
         public Rigidbody2D connectedBody { get => m_ConnectedBody; set { m_ConnectedBody = value; configured = false; } }
-        public Rigidbody2D attachedRigidbody => GetComponent<Rigidbody2D>();
-    }
-
-    public abstract class AnchoredJoint2D : Joint2D
-    {
-        public Vector2 anchor, connectedAnchor;
     }
 
     /// <summary>Keeps the connected body at the distance it had when connected, so it swings round this point.</summary>
-    public class HingeJoint2D : AnchoredJoint2D
+    public class HingeJoint2D : Joint2D
     {
     }
 
     public class Collision2D
     {
-        public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
-        public Rigidbody2D rigidbody { get; internal set; }
-        public Rigidbody2D otherRigidbody { get; internal set; }
-        public Vector2 relativeVelocity { get; internal set; }
+        internal Collider2D collider;
         public GameObject gameObject => collider?.gameObject;
-        public Transform transform => collider?.transform;
     }
 
     public static class Physics2D
@@ -144,28 +113,20 @@ namespace UnityEngine
         internal static readonly List<Collider2D> colliders = new List<Collider2D>();
         internal static readonly List<Joint2D> joints = new List<Joint2D>();
         static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
-        static readonly bool[,] ignored = new bool[32, 32];
-        public const int DefaultRaycastLayers = ~(1 << 2), AllLayers = -1, IgnoreRaycastLayer = 1 << 2;
-        public static Vector2 gravity { get; set; } = Vector2.zero;
-        public static bool queriesHitTriggers { get; set; } = true;
 
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { ignored[layer1, layer2] = ignored[layer2, layer1] = ignore; }
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) => ignored[layer1, layer2];
-
-        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) =>
-            Query(new Circle(point, radius), layerMask).FirstOrDefault();
-        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) =>
-            Query(new Circle(point, radius), layerMask).ToArray();
-        public static int OverlapCircleNonAlloc(Vector2 point, float radius, Collider2D[] results, int layerMask = DefaultRaycastLayers)
+        public static int OverlapCircleNonAlloc(Vector2 point, float radius, Collider2D[] results, int layerMask)
         {
+            var circle = new Circle(point, radius);
             int n = 0;
-            foreach (var c in Query(new Circle(point, radius), layerMask)) { if (n >= results.Length) break; results[n++] = c; }
+            foreach (var c in colliders.ToArray())
+            {
+                if (n >= results.Length) break;
+                if (!c.Active || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                c.Prepare();
+                if (c.Overlaps(circle)) results[n++] = c;
+            }
             return n;
         }
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers) => OverlapCircle(point, 0f, layerMask);
-        static IEnumerable<Collider2D> Query(Circle c, int mask) =>
-            colliders.ToArray().Where(x => x.Active && (mask & (1 << x.gameObject.layer)) != 0 && (queriesHitTriggers || !x.isTrigger)).Where(x => { x.Prepare(); return x.Overlaps(c); });
-
 
         internal static bool CircleBox(Circle c, Box b)
         {
@@ -186,22 +147,14 @@ namespace UnityEngine
             return true;
         }
 
-        public static void Simulate(float dt)
+        internal static void Simulate(float dt)
         {
             bodies.RemoveAll(b => !b.alive);
             colliders.RemoveAll(c => !c.alive);
             joints.RemoveAll(j => !j.alive);
 
             var active = bodies.Where(b => b.Moves).ToList();
-            foreach (var b in active)
-            {
-                if (b.bodyType == RigidbodyType2D.Dynamic)
-                {
-                    b.velocity += gravity * b.gravityScale * dt;
-                    b.velocity *= 1f / (1f + dt * b.drag);
-                    b.angularVelocity *= 1f / (1f + dt * b.angularDrag);
-                }
-            }
+            foreach (var b in active) b.angularVelocity *= 1f / (1f + dt * 0.05f); // Unity's default angular drag
 
             var hinges = joints.Where(j => j.alive && j.m_Enabled && j.gameObject.activeInHierarchy && j.connectedBody != null && j.connectedBody.Moves).ToList();
             foreach (var j in hinges)
@@ -215,15 +168,12 @@ namespace UnityEngine
             foreach (var b in active)
             {
                 var t = b.transform;
-                if (b.movePosition.HasValue) { b.position = b.movePosition.Value; b.movePosition = null; }
-                else if (b.velocity != Vector2.zero) t.position += (Vector3)(b.velocity * dt);
-                if (b.moveRotation.HasValue) { b.rotation = b.moveRotation.Value; b.moveRotation = null; }
-                else if (b.angularVelocity != 0f && !b.freezeRotation) t.rotation = Quaternion.AngleAxis(b.angularVelocity * dt, Vector3.forward) * t.rotation;
+                if (b.velocity != Vector2.zero) t.position += (Vector3)(b.velocity * dt);
+                if (b.angularVelocity != 0f) t.rotation = Quaternion.AngleAxis(b.angularVelocity * dt, Vector3.forward) * t.rotation;
             }
 
             foreach (var j in hinges)
             {
-                if (!j.connectedBody.Moves) continue;
                 var pin = Pin(j); var body = j.connectedBody;
                 var n = (body.position - pin).normalized;
                 if (n != Vector2.zero) body.position = pin + n * j.distance;
@@ -233,7 +183,7 @@ namespace UnityEngine
             FindContacts();
         }
 
-        static Vector2 Pin(Joint2D j) => j.transform.TransformPoint(j is AnchoredJoint2D a ? a.anchor : Vector2.zero);
+        static Vector2 Pin(Joint2D j) => j.transform.position;
 
         static void FindContacts()
         {
@@ -253,34 +203,25 @@ namespace UnityEngine
                     if (bb == ba) continue;
                     bool bMoves = bb != null && bb.Moves;
                     if (bMoves && now.Contains((b, a))) continue;
-                    if (ignored[a.gameObject.layer, b.gameObject.layer]) continue;
-                    bool trigger = a.isTrigger || b.isTrigger;
-                    if (!trigger && ba.bodyType != RigidbodyType2D.Dynamic && (bb == null || bb.bodyType != RigidbodyType2D.Dynamic)) continue;
                     float r = a.br + b.br;
                     if ((a.wc - b.wc).sqrMagnitude > r * r || !a.Overlaps(b)) continue;
                     now.Add((a, b));
                     if (!contacts.Contains((a, b)) && !contacts.Contains((b, a))) entered.Add((a, b));
                 }
             }
-            var exited = contacts.Where(p => !now.Contains(p) && !now.Contains((p.Item2, p.Item1))).ToList();
             contacts = now;
-            foreach (var (a, b) in entered) Report(a, b, "Enter");
-            foreach (var (a, b) in exited) if (a.alive && b.alive) Report(a, b, "Exit");
-        }
-
-        static void Report(Collider2D a, Collider2D b, string phase)
-        {
-            if (a.isTrigger || b.isTrigger)
+            foreach (var (a, b) in entered)
             {
-                Send(a, "OnTrigger" + phase + "2D", b);
-                Send(b, "OnTrigger" + phase + "2D", a);
-            }
-            else
-            {
-                Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-                var rel = (rb != null ? rb.velocity : Vector2.zero) - (ra != null ? ra.velocity : Vector2.zero);
-                Send(a, "OnCollision" + phase + "2D", new Collision2D { collider = b, otherCollider = a, rigidbody = rb, otherRigidbody = ra, relativeVelocity = rel });
-                Send(b, "OnCollision" + phase + "2D", new Collision2D { collider = a, otherCollider = b, rigidbody = ra, otherRigidbody = rb, relativeVelocity = -rel });
+                if (a.isTrigger || b.isTrigger)
+                {
+                    Send(a, "OnTriggerEnter2D", b);
+                    Send(b, "OnTriggerEnter2D", a);
+                }
+                else
+                {
+                    Send(a, "OnCollisionEnter2D", new Collision2D { collider = b });
+                    Send(b, "OnCollisionEnter2D", new Collision2D { collider = a });
+                }
             }
         }
 
@@ -299,7 +240,6 @@ namespace UnityEngine
         internal static void Clear()
         {
             bodies.Clear(); colliders.Clear(); joints.Clear(); contacts.Clear();
-            gravity = Vector2.zero;
         }
     }
 }

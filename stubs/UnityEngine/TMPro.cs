@@ -1,67 +1,36 @@
 // Plain stand-in for part of the Unity engine: the TextMesh Pro text components. They keep their text
 // and find the <link="id"> tags in it; which link lies under the pointer is the host's input.
-using System.Collections.Generic;
+using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 
 namespace TMPro
 {
-    public enum TextAlignmentOptions { TopLeft = 257, Center = 514 }
-    public enum FontStyles { Normal = 0, Bold = 1, Italic = 2, Underline = 4, LowerCase = 8, UpperCase = 16 }
-
-    public class TMP_Asset : ScriptableObject { }
-    public class TMP_FontAsset : TMP_Asset { }
+    public class TMP_FontAsset : ScriptableObject { }
 
     public struct TMP_LinkInfo
     {
-        public TMP_Text textComponent;
-        public int hashCode, linkIdFirstCharacterIndex, linkIdLength, linkTextfirstCharacterIndex, linkTextLength;
-        internal string id, linkText;
-        public string GetLinkID() => id ?? "";
-        public string GetLinkText() => linkText ?? "";
+        internal string id;
+        public string GetLinkID() => id;
     }
 
     public class TMP_TextInfo
     {
-        public TMP_Text textComponent;
-        public int characterCount, linkCount;
-        public TMP_LinkInfo[] linkInfo = new TMP_LinkInfo[0];
+        public TMP_LinkInfo[] linkInfo;
     }
 
-    public abstract class TMP_Text : MaskableGraphic
+    public abstract class TMP_Text : Graphic
     {
         static readonly Regex Link = new Regex("<link=[\"']?([^\"'>]*)[\"']?>(.*?)</link>", RegexOptions.Singleline);
-        static readonly Regex Tag = new Regex("<[^>]*>");
-        [SerializeField] protected string m_text = "";
+        [SerializeField] string m_text = "";
         public TMP_FontAsset font;
-        public float fontSize = 36f;
-        public FontStyles fontStyle;
-        public TextAlignmentOptions alignment = TextAlignmentOptions.TopLeft;
-        public bool richText = true, enableAutoSizing, enableWordWrapping = true;
-        [System.NonSerialized] TMP_TextInfo m_TextInfo;
-        [System.NonSerialized] string parsedText;
 
-        public virtual string text { get => m_text; set => m_text = value ?? ""; }
+        public string text { get => m_text; set => m_text = value ?? ""; }
         public void SetText(string sourceText) => text = sourceText;
-        public void SetText(string sourceText, bool syncTextInputBox) => text = sourceText;
-        public void SetText(string sourceText, float arg0) => text = string.Format(sourceText, arg0);
-        public float alpha { get => color.a; set { var c = color; c.a = value; color = c; } }
-        public void ForceMeshUpdate() { }
-        public string GetParsedText() => Tag.Replace(m_text, "");
 
-        public TMP_TextInfo textInfo
-        {
-            get
-            {
-                if (m_TextInfo != null && parsedText == m_text) return m_TextInfo;
-                parsedText = m_text;
-                var links = new List<TMP_LinkInfo>();
-                foreach (Match m in Link.Matches(m_text))
-                    links.Add(new TMP_LinkInfo { textComponent = this, id = m.Groups[1].Value, linkText = Tag.Replace(m.Groups[2].Value, ""), hashCode = m.Groups[1].Value.GetHashCode(), linkIdLength = m.Groups[1].Length, linkTextLength = m.Groups[2].Length });
-                return m_TextInfo = new TMP_TextInfo { textComponent = this, linkInfo = links.ToArray(), linkCount = links.Count, characterCount = GetParsedText().Length };
-            }
-        }
+        public TMP_TextInfo textInfo =>
+            new TMP_TextInfo { linkInfo = Link.Matches(m_text).Select(m => new TMP_LinkInfo { id = m.Groups[1].Value }).ToArray() };
     }
 
     public class TextMeshProUGUI : TMP_Text { }
@@ -69,9 +38,7 @@ namespace TMPro
     [RequireComponent(typeof(MeshRenderer))]
     public class TextMeshPro : TMP_Text
     {
-        public int sortingOrder { get => renderer.sortingOrder; set => renderer.sortingOrder = value; }
-        public int sortingLayerID { get => renderer.sortingLayerID; set => renderer.sortingLayerID = value; }
-        public Renderer renderer => GetComponent<Renderer>() ?? gameObject.AddComponent<MeshRenderer>();
+        public Renderer renderer => GetComponent<Renderer>();
     }
 
     public static class TMP_TextUtilities
@@ -81,7 +48,6 @@ namespace TMPro
 
         public static int FindIntersectingLink(TMP_Text text, Vector3 position, Camera camera)
         {
-            if (text == null || PointerLink == null) return -1;
             var links = text.textInfo.linkInfo;
             for (int i = 0; i < links.Length; i++) if (links[i].GetLinkID() == PointerLink) return i;
             return -1;
