@@ -35,7 +35,7 @@ namespace UnityEngine
         {
             var go = new GameObject(src.name, src.transform is RectTransform);
             go.m_Active = src.m_Active;
-            go.layerValue = src.layerValue; go.tagValue = src.tagValue; go.hideFlags = src.hideFlags;
+            go.layer = src.layer; go.tag = src.tag; go.hideFlags = src.hideFlags;
             map[src] = go; map[src.transform] = go.transform;
             var t = go.transform; var st = src.transform;
             t.m_LocalPosition = st.m_LocalPosition; t.m_LocalRotation = st.m_LocalRotation; t.m_LocalScale = st.m_LocalScale;
@@ -57,7 +57,6 @@ namespace UnityEngine
 
         static object New(Type t)
         {
-            if (t.IsValueType) return Activator.CreateInstance(t);
             if (t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
                 return Activator.CreateInstance(t, true);
             return RuntimeHelpers.GetUninitializedObject(t);
@@ -70,7 +69,7 @@ namespace UnityEngine
             for (var t = type; t != null && t != typeof(object); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly || f.IsLiteral || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
                     // Unity's own types keep all their state; script fields follow Unity's serialisation rules.
                     if (f.DeclaringType.Assembly == unity || ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && Serializable(f.FieldType)))
                         list.Add(f);
@@ -87,7 +86,7 @@ namespace UnityEngine
         static bool Element(Type t)
         {
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
-            if (t.IsArray || t.IsInterface || t.IsAbstract || t.IsPointer || typeof(Delegate).IsAssignableFrom(t)) return false;
+            if (t.IsArray || t.IsInterface || t.IsAbstract || typeof(Delegate).IsAssignableFrom(t)) return false;
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return false;
             if (t.Assembly == unity) return true;
             if (t.Assembly == typeof(object).Assembly) return false;
@@ -107,7 +106,6 @@ namespace UnityEngine
                 case null: return null;
                 case Object o: return map.TryGetValue(o, out var c) ? c : o;
                 case string _: return v;
-                case Delegate _: return null;
                 case Array a:
                     var na = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
                     for (int i = 0; i < a.Length; i++) na.SetValue(Value(a.GetValue(i), map, depth), i);
@@ -121,7 +119,7 @@ namespace UnityEngine
                 foreach (var e in l) nl.Add(Value(e, map, depth));
                 return nl;
             }
-            if (depth > 10) return t.IsValueType ? v : null;
+            if (depth > 10) return null; // Unity's serialisation depth limit
             var copy = New(t);
             CopyFields(v, copy, map, depth + 1);
             return copy;

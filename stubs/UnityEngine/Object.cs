@@ -61,8 +61,6 @@ namespace UnityEngine
         [NonSerialized] internal readonly List<Component> components = new List<Component>();
         [NonSerialized] internal bool m_Active = true;
         [NonSerialized] internal bool kept; // in the DontDestroyOnLoad scene
-        [NonSerialized] internal int layerValue;
-        [NonSerialized] internal string tagValue = "Untagged";
         [NonSerialized] internal Transform m_Transform;
 
         public GameObject(string name) : this(name, false) { }
@@ -78,9 +76,9 @@ namespace UnityEngine
 
         public Transform transform => m_Transform;
         public GameObject gameObject => this;
-        public int layer { get => layerValue; set => layerValue = value; }
-        public string tag { get => tagValue; set => tagValue = value ?? "Untagged"; }
-        public bool CompareTag(string tag) => tagValue == tag;
+        public int layer { get; set; }
+        public string tag { get; set; } = "Untagged";
+        public bool CompareTag(string tag) => this.tag == tag;
         public bool activeSelf => m_Active;
         public bool activeInHierarchy => m_Active && (m_Transform.m_Parent == null || m_Transform.m_Parent.gameObject.activeInHierarchy);
 

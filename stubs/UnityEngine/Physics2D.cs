@@ -97,9 +97,7 @@ namespace UnityEngine
     }
 
     /// <summary>Keeps the connected body at the distance it had when connected, so it swings round this point.</summary>
-    public class HingeJoint2D : Joint2D
-    {
-    }
+    public class HingeJoint2D : Joint2D { }
 
     public class Collision2D
     {
@@ -133,7 +131,7 @@ namespace UnityEngine
             var d = c.c - b.c;
             float lx = Mathf.Clamp(Vector2.Dot(d, b.ux), -b.hx, b.hx), ly = Mathf.Clamp(Vector2.Dot(d, b.uy), -b.hy, b.hy);
             var closest = b.c + b.ux * lx + b.uy * ly;
-            return (c.c - closest).sqrMagnitude < c.r * c.r || (c.r == 0f && Math.Abs(Vector2.Dot(d, b.ux)) <= b.hx && Math.Abs(Vector2.Dot(d, b.uy)) <= b.hy);
+            return (c.c - closest).sqrMagnitude < c.r * c.r;
         }
         internal static bool BoxBox(Box a, Box b)
         {
