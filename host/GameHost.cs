@@ -3,7 +3,6 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
-using GarnoNo;
 using GarnoNo.Popup;
 using TMPro;
 using UnityEngine;
@@ -12,7 +11,7 @@ using Object = UnityEngine.Object;
 
 public static class GameHost
 {
-    public const float FrameTime = 1f / 60f;
+    const float FrameTime = 1f / 60f;
     static string pendingLink;
 
     // Uses the PlayerPrefs file at prefsPath (none: in memory), registers the scene builder and loads the scene.
@@ -32,7 +31,6 @@ public static class GameHost
     public static bool Run(string line)
     {
         var a = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        if (a.Length == 0 || a[0].StartsWith("#")) return true;
         switch (a[0])
         {
             case "wait" when a.Length == 2:
@@ -71,48 +69,35 @@ public static class GameHost
             if (i == 2 && int.TryParse(a[i], out int k)) n = k;
             else value = a[i];
         }
-        Type type = typeof(GameManager).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName || t.FullName == typeName);
+        Type type = typeof(GameManager).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName);
         if (type == null) { Console.WriteLine("no type " + typeName); return; }
-        var method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
+        var method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance)
             .Where(m => m.Name == methodName && (value == null || m.GetParameters().Length > 0))
             .OrderBy(m => m.GetParameters().Length).FirstOrDefault();
         if (method == null) { Console.WriteLine("no method " + a[1]); return; }
-        object target = null;
-        if (!method.IsStatic)
-        {
-            var found = (Object[])typeof(Object).GetMethods()
-                .First(m => m.Name == "FindObjectsOfType" && m.IsGenericMethod && m.GetParameters().Length == 0)
-                .MakeGenericMethod(type).Invoke(null, null);
-            if (found.Length < n) { Console.WriteLine($"no active {typeName} #{n}"); return; }
-            target = found[n - 1];
-        }
+        var found = Object.FindObjectsOfType(type);
+        if (found.Length < n) { Console.WriteLine($"no active {typeName} #{n}"); return; }
+        // A parameter left null gets its type's default value.
         var args = method.GetParameters().Select((p, i) =>
-            i == 0 && value != null ? Convert(value, p.ParameterType)
-            : p.HasDefaultValue ? p.DefaultValue
-            : p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray();
+            i == 0 && value != null ? Convert.ChangeType(value, p.ParameterType, CultureInfo.InvariantCulture)
+            : p.HasDefaultValue ? p.DefaultValue : null).ToArray();
         TMP_TextUtilities.PointerLink = pendingLink;
-        try { method.Invoke(target, args); }
+        try { method.Invoke(found[n - 1], args); }
         catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
         finally { TMP_TextUtilities.PointerLink = pendingLink = null; }
-    }
-
-    static object Convert(string value, Type type)
-    {
-        if (type.IsEnum) return Enum.Parse(type, value, true);
-        return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
     }
 
     // One line: time, score, best, gems, the game flags that are set, the open popups.
     public static string Status()
     {
-        var gm = Object.FindObjectOfType<GameManager>();
+        var gm = GameManager.Instance;
         var data = CarUserDataManager.Instance;
-        string flags = gm == null ? "no game" : string.Join(",", new[] {
+        string flags = string.Join(",", new[] {
             gm.IsStarted ? "started" : null, gm.IsFinished ? "finished" : null, gm.IsGameOver ? "over" : null,
             gm.IsContinueUsed ? "continued" : null, Time.timeScale != 1 ? "timeScale=" + Time.timeScale.ToString("0.##", CultureInfo.InvariantCulture) : null }
             .Where(f => f != null));
         string popups = string.Join(",", Object.FindObjectsOfType<PopupBase>().Select(p => p.GetType().Name));
         return string.Format(CultureInfo.InvariantCulture, "[t={0:0.00}] score {1} best {2} gems {3} flags [{4}] popups [{5}]",
-            Time.time, gm == null ? 0 : gm.Score, data == null ? 0 : data.HighScore, data == null ? 0 : data.Currency, flags, popups);
+            Time.time, gm.Score, data.HighScore, data.Currency, flags, popups);
     }
 }

@@ -17,7 +17,7 @@ public static class Program
         string line;
         while (!quit && (line = Console.ReadLine()) != null)
         {
-            if (line.Trim().Length == 0 || line.TrimStart().StartsWith("#")) continue;
+            if (line.Trim().Length == 0) continue;
             GameHost.Run(line);
             Console.WriteLine(GameHost.Status());
         }

@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using GarnoNo;
-using GarnoNo.CustomConsentDialog;
 using GarnoNo.Popup;
 using TMPro;
 using UnityEngine;
@@ -16,26 +15,24 @@ public static partial class GameScene
 {
     static List<GameObject> roots;
     static List<Component> toFill;
-    static List<Action> after;
     static GameObject prefabs; // inactive holder: its (active) children are the prefabs the scripts Instantiate
     static Transform canvas;
     static Camera cam;
     static GameManager gm;
+    static StartLine startLine;
 
     public static void Build()
     {
         roots = new List<GameObject>();
         toFill = new List<Component>();
-        after = new List<Action>();
         prefabs = Root("Prefabs");
         cars = Cars();
         Popups();
         Managers();
-        canvas = C<Canvas>(Root("Canvas", true)).transform;
+        canvas = Root("Canvas", true).transform;
         World();
         Menus();
         foreach (var c in toFill) Prepare(c);
-        foreach (var a in after) a();
         foreach (var r in roots) if (r != prefabs) r.SetActive(true);
     }
 
@@ -132,7 +129,6 @@ public static partial class GameScene
 
         var racing = R<RacingManager>();
         var highScoreLine = C<GarnoNo.ObstacleSystem.HighScoreLine>(racing, "HighScoreLine");
-        A<SpriteRenderer>(highScoreLine.gameObject).size = new Vector2(3, 0.15f);
         Inactive(highScoreLine.gameObject);
         var topPanel = C<TopPanel>(canvas, "TopPanel");
         Set(topPanel, "barWidth", 500f);
@@ -146,8 +142,6 @@ public static partial class GameScene
         Set(factory, "spawnPoints", new[] { 1.5f, 3f, 4.5f, 6f }.Select((y, i) => At(factory.gameObject, "SpawnPoint" + i, 0, y)).ToArray(),
             "rankingIndicator", ranking);
     }
-
-    static StartLine startLine;
 
     static void Menus()
     {
@@ -181,9 +175,8 @@ public static partial class GameScene
             return (RectTransform)b.transform;
         }
         Set(settings, "soundSprits", new[] { Blank<Sprite>("SoundOff"), Blank<Sprite>("SoundOn") },
-            "background", (RectTransform)Obj("Background", settings).transform, "soundButton", Btn("SoundButton", true),
-            "hapticButton", Btn("HapticButton", true), "restoreButton", Btn("RestoreButton", false),
-            "consentButton", Btn("ConsentButton", true), "settingsButton", C<Button>(settings, "SettingsButton"));
+            "soundButton", Btn("SoundButton", true), "hapticButton", Btn("HapticButton", true),
+            "restoreButton", Btn("RestoreButton", false), "consentButton", Btn("ConsentButton", true));
 
         var tutorial = C<Tutorial>(canvas, "Tutorial");
         C<CanvasGroup>(tutorial.gameObject).alpha = 0;
@@ -224,6 +217,6 @@ public static partial class GameScene
 
         Set(gm, "endGamePanel", endGame, "endRacePanel", endRace, "tutorial", tutorial,
             "continuePanel", continuePanel, "resumeCountdownText", resume, "startMenu", startMenu,
-            "vipPopupTemplate", vipPopup, "rateUsPopupTemplate", ratingPopup, "consentBanner", banner);
+            "vipPopupTemplate", vipPopup, "consentBanner", banner);
     }
 }

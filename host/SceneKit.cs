@@ -25,62 +25,57 @@ public static class SceneKit
     public static bool IsUI(Type t) => typeof(Graphic).IsAssignableFrom(t) || typeof(Selectable).IsAssignableFrom(t)
         || typeof(CanvasGroup).IsAssignableFrom(t) || typeof(ScrollRect).IsAssignableFrom(t);
 
-    // Components a script finds on its own object (GetComponent) and so needs beside it.
+    // Components that scripts find (GetComponent) on the object of a component, and so need beside it.
     static readonly Dictionary<Type, Type[]> Needs = new Dictionary<Type, Type[]>
     {
-        [typeof(RubyItem)] = new[] { typeof(SpriteRenderer), typeof(Animator) },
+        [typeof(RubyItem)] = new[] { typeof(Animator) },
         [typeof(WheelTrail)] = new[] { typeof(TrailRenderer) },
         [typeof(SoundObject)] = new[] { typeof(AudioSource) },
         [typeof(PerfectText)] = new[] { typeof(Text) },
         [typeof(PerfectLightHandler)] = new[] { typeof(Image) },
         [typeof(SpeedParticle)] = new[] { typeof(ParticleSystem) },
         [typeof(DailyRewardButton)] = new[] { typeof(Animator) },
-        [typeof(MarketCarItem)] = new[] { typeof(Button) },
+        [typeof(MarketCarItem)] = new[] { typeof(Button) }, // MarketHandler selects it
         [typeof(EndRaceScript)] = new[] { typeof(CanvasGroup) },
         [typeof(GarnoNo.CustomConsentDialog.CustomConsentDialogPageHandler)] = new[] { typeof(CanvasGroup) },
     };
 
     // Adds what the component needs beside it, then fills its unset references.
-    public static Component Prepare(Component c, int depth = 0)
+    public static T Prepare<T>(T c, int depth = 0) where T : Component
     {
         var go = c.gameObject;
         foreach (var kv in Needs)
             if (kv.Key.IsInstanceOfType(c)) foreach (var t in kv.Value) if (go.GetComponent(t) == null) Prepare(go.AddComponent(t), depth);
-        if (c is ParticleSystem && go.GetComponent<ParticleSystemRenderer>() == null) go.AddComponent<ParticleSystemRenderer>();
         if (c is Selectable s && s.targetGraphic == null) s.targetGraphic = go.GetComponent<Graphic>() ?? go.AddComponent<Image>();
         Fill(c, go, depth);
         return c;
     }
 
-    // Sets fields or properties by name: Set(obj, "name", value, "name2", value2, ...).
+    // Sets fields by name: Set(obj, "name", value, "name2", value2, ...).
     public static T Set<T>(T target, params object[] pairs)
     {
         for (int i = 0; i < pairs.Length; i += 2)
         {
             string name = (string)pairs[i];
-            FieldInfo f = null; PropertyInfo p = null;
-            for (var t = target.GetType(); t != null && f == null && p == null; t = t.BaseType)
-            {
-                f = t.GetField(name, All | BindingFlags.DeclaredOnly);
-                p = f == null ? t.GetProperty(name, All | BindingFlags.DeclaredOnly) : null;
-            }
-            if (f != null) f.SetValue(target, pairs[i + 1]);
-            else if (p != null) p.SetValue(target, pairs[i + 1]);
-            else throw new MissingMemberException(target.GetType().Name, name);
+            FieldInfo f = null;
+            for (var t = target.GetType(); t != null && f == null; t = t.BaseType) f = t.GetField(name, All | BindingFlags.DeclaredOnly);
+            if (f == null) throw new MissingMemberException(target.GetType().Name, name);
+            f.SetValue(target, pairs[i + 1]);
         }
         return target;
     }
 
     // A blank asset (sprite, clip, mixer group, material, font) as placeholder art.
-    public static T Blank<T>(string name) where T : Object
+    public static T Blank<T>(string name) where T : Object => (T)Blank(typeof(T), name);
+
+    static Object Blank(Type type, string name)
     {
-        var a = (T)Activator.CreateInstance(typeof(T), true);
+        var a = (Object)Activator.CreateInstance(type, true);
         a.name = name;
         return a;
     }
 
-    public static ScriptableObject Asset(Type type) => (ScriptableObject)Fill(ScriptableObject.CreateInstance(type), null, 0);
-    public static T Asset<T>() where T : ScriptableObject => (T)Asset(typeof(T));
+    public static T Asset<T>() where T : ScriptableObject => (T)Fill(ScriptableObject.CreateInstance<T>(), null, 0);
 
     // Fills the object's unset serialized fields (public or [SerializeField], not hidden): a fresh
     // child for a component or GameObject, blank art, empty lists and strings, new plain data.
@@ -100,7 +95,6 @@ public static class SceneKit
     static object Fresh(Type type, GameObject owner, string name, int depth)
     {
         if (type == typeof(string)) return "";
-        if (typeof(Delegate).IsAssignableFrom(type)) return null;
         if (owner != null && type == typeof(GameObject)) return Obj(name, owner);
         if (owner != null && typeof(Component).IsAssignableFrom(type))
         {
@@ -116,7 +110,4 @@ public static class SceneKit
             && type.GetConstructor(Type.EmptyTypes) != null) return Fill(Activator.CreateInstance(type), owner, depth);
         return null;
     }
-
-    static Object Blank(Type type, string name) =>
-        (Object)typeof(SceneKit).GetMethod(nameof(Blank), new[] { typeof(string) }).MakeGenericMethod(type).Invoke(null, new object[] { name });
 }

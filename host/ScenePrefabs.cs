@@ -13,7 +13,6 @@ using static SceneKit;
 public static partial class GameScene
 {
     static PopupLoading loadingPopup;
-    static PopupRating ratingPopup;
     static PopupVIP vipPopup;
     static MissionsPopup missionsPopup;
     static PopupMarket marketPopup;
@@ -25,13 +24,12 @@ public static partial class GameScene
     static void Popups()
     {
         loadingPopup = Prefab<PopupLoading>("LoadingPopup");
-        ratingPopup = Prefab<PopupRating>("RatingPopup");
 
         vipPopup = Prefab<PopupVIP>("VIPPopup");
         var terms = C<TextMeshProUGUI>(vipPopup, "TermsText");
         terms.text = "By watching you agree to the <link=\"id_1\">Terms of Use</link> and the <link=\"id_2\">Privacy Policy</link>.";
         C<OpenHyperlinks>(terms.gameObject);
-        Set(vipPopup, "termsText", terms, "popupVIPCompleteTemplate", Prefab<PopupVIPComplete>("VIPCompletePopup"));
+        Set(vipPopup, "popupVIPCompleteTemplate", Prefab<PopupVIPComplete>("VIPCompletePopup"));
 
         missionsPopup = Prefab<MissionsPopup>("MissionsPopup");
         var scroll = C<ScrollRect>(missionsPopup, "Scroll");
@@ -51,8 +49,8 @@ public static partial class GameScene
         // Five day tiles; only the fifth has a car group, so only it can show a car.
         dailyRewardsPopup = Prefab<DailyRewardsPopup>("DailyRewardsPopup");
         var rewardPanel = Obj("RewardPanel", dailyRewardsPopup);
-        var days = Enumerable.Range(1, 5).Select(day => Set(C<DailyRewardButton>(rewardPanel.transform, "Day" + day), "rewardDay", day)).ToList();
-        foreach (var day in days.Take(4)) after.Add(() => Set(day, "carGroup", null));
+        var days = Enumerable.Range(1, 5).Select(day => Prepare(A<DailyRewardButton>(Obj("Day" + day, rewardPanel)))).ToList();
+        foreach (var day in days.Take(4)) Set(day, "carGroup", null);
         var carPanel = Inactive(Obj("CarUnlockedPanel", dailyRewardsPopup));
         Set(dailyRewardsPopup, "buttons", days, "rewardPanel", rewardPanel, "carUnlockedPanel", carPanel,
             "carGroup", Obj("CarGroup", carPanel), "carUnlockedText", Obj("CarUnlockedText", carPanel));
@@ -75,28 +73,33 @@ public static partial class GameScene
 
     static List<ObjectPoolItem> PoolItems()
     {
-        var items = new List<ObjectPoolItem>
+        var pinJoint = Obj("PinJoint", prefabs);
+        A<Rigidbody2D>(pinJoint).bodyType = RigidbodyType2D.Static;
+        A<HingeJoint2D>(pinJoint);
+        var ruby = Prefab<RubyItem>("RubyItem");
+        CircleTrigger(ruby.gameObject, 0.4f);
+        Set(ruby, "collectedAmount", A<TextMeshPro>(Obj("CollectedAmount", ruby, true)));
+        var drifting = Prefab<DriftingPoint>("DriftingPoint");
+        Set(drifting, "text", A<TextMeshPro>(drifting.gameObject));
+        return new List<ObjectPoolItem>
         {
             Pool(Straight<RoadStraight>("RoadStraight", 6, true), 14),
             Pool(Turn(), 6),
             Pool(Straight<ScalerRoad>("ScalerRoad", 30, false), 1),
-            Pool(Finish(), 1),
+            Pool(Straight<FinishRoad>("FinishRoad", 12, false), 1),
             Pool(Car<Car>(CarTypes.NormalCar), 1, "NormalCar"),
             Pool(Car<LightningCar>(CarTypes.LightningCar), 1, "LightningCar"),
             Pool(Car<PinkCar>(CarTypes.PinkCar), 1, "PinkCar"),
             Pool(Car<FlamingCar>(CarTypes.RetroCar), 1, "RetroCar"),
             Pool(Car<Car>(CarTypes.RainbowCar), 1, "RainbowCar"),
             Pool(Car<NeonCar>(CarTypes.NeonCar), 1, "NeonCar"),
-            Pool(PinJointPrefab(), 4),
-            Pool(Ruby(), 12),
+            Pool(A<PinJoint>(pinJoint), 4),
+            Pool(ruby, 12),
             Pool(Prefab<WheelTrail>("WheelTrail"), 8),
             Pool(Prefab<SoundObject>("SoundObject"), 10),
             Pool(Prefab<MissionButton>("MissionButton"), 12),
+            Pool(drifting, 2),
         };
-        var drifting = Prefab<DriftingPoint>("DriftingPoint");
-        Set(drifting, "text", A<TextMeshPro>(drifting.gameObject));
-        items.Add(Pool(drifting, 2));
-        return items;
     }
 
     static GameObject Piece(string name, float width, float length, float offsetX, float offsetY)
@@ -116,20 +119,19 @@ public static partial class GameScene
         return box;
     }
 
-    static void Wall(GameObject road, float x, float y, float width, float height)
+    static void CircleTrigger(GameObject go, float radius)
     {
-        var wall = At(road, "Wall", x, y).gameObject;
-        wall.tag = "RoadWall";
-        Trigger(wall, width, height);
-    }
-
-    static void CircleWall(GameObject road, float x, float y, float radius)
-    {
-        var wall = At(road, "Wall", x, y).gameObject;
-        wall.tag = "RoadWall";
-        var circle = A<CircleCollider2D>(wall);
+        var circle = A<CircleCollider2D>(go);
         circle.isTrigger = true;
         circle.radius = radius;
+    }
+
+    // A wall of the road piece: touching it kills the car.
+    static GameObject Wall(GameObject road, float x, float y)
+    {
+        var wall = At(road, "Wall", x, y).gameObject;
+        wall.tag = "RoadWall";
+        return wall;
     }
 
     static PointIndexText IndexPoint(GameObject road, RoadObject owner, float x, float y, float textX, float textY)
@@ -152,17 +154,10 @@ public static partial class GameScene
         var go = Piece(name, 3, length, 0, length / 2);
         var road = A<T>(go);
         var end = At(go, "End", 0, length);
-        Wall(go, -1.6f, length / 2, 0.2f, length);
-        Wall(go, 1.6f, length / 2, 0.2f, length);
+        Trigger(Wall(go, -1.6f, length / 2), 0.2f, length);
+        Trigger(Wall(go, 1.6f, length / 2), 0.2f, length);
         Set(road, "endPoint", end, "perfectPoint", end, "pivotPoint", end,
             "indexPoints", withIndexPoint ? new[] { IndexPoint(go, road, 0, 5.75f, 0, 3) } : new PointIndexText[0]);
-        return road;
-    }
-
-    static FinishRoad Finish()
-    {
-        var road = Straight<FinishRoad>("FinishRoad", 12, false);
-        A<SpriteRenderer>(At(road.gameObject, "FinishLine", 0, 1).gameObject);
         return road;
     }
 
@@ -178,17 +173,15 @@ public static partial class GameScene
         for (int k = 0; k <= 36; k++)
         {
             float rad = 5 * k * Mathf.Deg2Rad;
-            CircleWall(go, r - 5.155f * Mathf.Cos(rad), 5.155f * Mathf.Sin(rad), 0.35f);
+            CircleTrigger(Wall(go, r - 5.155f * Mathf.Cos(rad), 5.155f * Mathf.Sin(rad)), 0.35f);
         }
-        CircleWall(go, r, 0, 1.7f);
+        CircleTrigger(Wall(go, r, 0), 1.7f);
         foreach (var (name, layer, x, y) in new[] { ("FlingGuide", "AIFlingGuide", 0f, -0.5f),
             ("EarlyReleaseGuide", "AIEarlyReleaseGuide", 6.30f, 1.40f), ("ReleaseGuide", "AIReleaseGuide", 2 * r, 0f) })
         {
             var guide = At(go, name, x, y).gameObject;
             guide.layer = LayerMask.NameToLayer(layer);
-            var c = A<CircleCollider2D>(guide);
-            c.isTrigger = true;
-            c.radius = 0.5f;
+            CircleTrigger(guide, 0.5f);
         }
         Set(road, "endPoint", At(go, "End", 2 * r, 0, 180), "perfectPoint", At(go, "Perfect", 2 * r, 0.5f), "pivotPoint", At(go, "Pivot", r, 0),
             "innerPerfectRadius", 2.8f, "outerPerfectRadius", 3.8f, "perfectEndPointDistance", 1.2f, "pin", A<Pin>(pinObj),
@@ -208,34 +201,10 @@ public static partial class GameScene
         Rope rope = car is LightningCar ? C<RopeLightning>(go.transform, "Rope") : C<Rope>(go.transform, "Rope");
         var ropeSprite = A<SpriteRenderer>(rope.gameObject);
         ropeSprite.size = new Vector2(0.1f, 0);
-        var shadow = A<SpriteRenderer>(Obj("Shadow", go));
-        shadow.color = Color.black;
-        var pointer = A<SpriteRenderer>(At(go, "PlayerPointer", 0, 1.2f).gameObject);
-        var nameText = A<TextMeshPro>(At(go, "DriverName", 0, 1.2f, 0, true).gameObject);
-        Inactive(pointer.gameObject);
-        Inactive(nameText.gameObject);
         Set(car, "leftWheelPosition", At(go, "LeftWheel", -0.25f, -0.35f), "rightWeelPosition", At(go, "RightWheel", 0.25f, -0.35f),
-            "rope", rope, "shadow", shadow, "playerPointer", pointer, "driverNameText", nameText, "turnValue", 5f, "defaultVelocity", 5f);
+            "rope", rope);
         if (car is NeonCar)
             Set(car, "ropeSpriteRenderer", ropeSprite, "normalRopeColor", Color.white, "perfectRopeColor", new Color(1f, 0.4f, 0.9f));
         return car;
-    }
-
-    static PinJoint PinJointPrefab()
-    {
-        var go = Obj("PinJoint", prefabs);
-        A<Rigidbody2D>(go).bodyType = RigidbodyType2D.Static;
-        A<HingeJoint2D>(go);
-        return A<PinJoint>(go);
-    }
-
-    static RubyItem Ruby()
-    {
-        var ruby = Prefab<RubyItem>("RubyItem");
-        var circle = A<CircleCollider2D>(ruby.gameObject);
-        circle.isTrigger = true;
-        circle.radius = 0.4f;
-        Set(ruby, "collectedAmount", A<TextMeshPro>(Obj("CollectedAmount", ruby, true)));
-        return ruby;
     }
 }
