@@ -8,21 +8,13 @@ using GarnoNo.Economy;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Fresh;
 
 public class LibraryTests
 {
-    static List<string> errors;
-
-    static void Reset()
-    {
-        EngineLoop.Reset();
-        errors = new List<string>();
-        Debug.Listener = (type, message) => { if (type != LogType.Log && type != LogType.Warning) errors.Add(message); };
-    }
-
     static ObjectPooler StartScene()
     {
-        Reset();
+        Fresh.Engine();
         GameHost.Start(null);
         GameHost.Frames(2);
         return ObjectPooler.Instance;
@@ -48,7 +40,7 @@ public class LibraryTests
         new GameObject("ObjectPoolerCleaner").AddComponent<ObjectPoolerCleaner>(); // wakes as on a scene load
         Assert.All(new[] { a, b }, t => Assert.False(t.gameObject.activeSelf));
         Assert.All(new[] { a, b }, t => Assert.Same(pooler.transform, t.transform.parent));
-        Assert.Empty(errors);
+        Assert.Empty(Errors);
     }
 
     [Fact]
@@ -67,7 +59,7 @@ public class LibraryTests
         for (int i = 0; i < points.AmountToPool; i++) Assert.NotNull(pooler.GetPooledObject<DriftingPoint>());
         Assert.Null(pooler.GetPooledObject<DriftingPoint>());
         Assert.Equal(points.AmountToPool, Count<DriftingPoint>());
-        Assert.Single(errors);
+        Assert.Single(Errors);
 
         Assert.Equal("RainbowCar", pooler.GetPooledObject<Car>("RainbowCar").Key);
         Assert.Equal("NormalCar", pooler.GetPooledObject<Car>(" NormalCar ").Key);
@@ -85,7 +77,7 @@ public class LibraryTests
     [Fact]
     public void UpgradeableItemPricesAndPowersPerLevelAndKeepsTheLevel()
     {
-        Reset();
+        Fresh.Engine();
         var item = Item();
         Assert.Equal(-1, item.CurrentLevel);
         Assert.Equal(100, item.GetCurrentPrice());
@@ -100,7 +92,7 @@ public class LibraryTests
     [Fact]
     public void UpgradeableItemLimitsMultipliersAndFormulas()
     {
-        Reset();
+        Fresh.Engine();
         var item = Item(s => { s.MaxLevel = 3; s.PowerMultiplierLevels = new List<int> { 2, 4 }; });
         Assert.Equal(400, item.GetMaxPower()); // below the first multiplier level: 100 + 100 * 3
         for (int i = 0; i < 3; i++) item.IncreaseLevel();
@@ -120,7 +112,7 @@ public class LibraryTests
     [Fact]
     public void GetNameExceptGivesOtherNamesInMixedCases()
     {
-        Reset();
+        Fresh.Engine();
         var except = new List<string> { "Mario", "NOAH", "levi" };
         var names = Enumerable.Range(0, 300).Select(_ => NameHelper.GetNameExcept(except)).ToList();
         Assert.All(names, n => Assert.Contains(NameHelper.AllNames, a => a.Equals(n, StringComparison.OrdinalIgnoreCase)));
@@ -133,7 +125,7 @@ public class LibraryTests
     [Fact]
     public void GetNameExceptNeverGivesAnExcludedName()
     {
-        Reset();
+        Fresh.Engine();
         var allButOne = NameHelper.AllNames.Where(n => n != "Coralie").Select(n => n.ToUpper()).ToList();
         for (int i = 0; i < 20; i++) Assert.Equal("coralie", NameHelper.GetNameExcept(allButOne).ToLower());
         Assert.NotNull(NameHelper.GetNameExcept(NameHelper.AllNames)); // none left: still a name, no endless search
@@ -158,7 +150,7 @@ public class LibraryTests
 
     static OnScreenJoystick Joystick()
     {
-        Reset();
+        Fresh.Engine();
         var go = new GameObject("Joystick", typeof(RectTransform));
         go.AddComponent<Image>();
         var stick = go.AddComponent<OnScreenJoystick>();
@@ -216,7 +208,7 @@ public class LibraryTests
     [Fact]
     public void InputFieldPlaceholderHidesWhileSelected()
     {
-        Reset();
+        Fresh.Engine();
         var field = new GameObject("Field", typeof(RectTransform)).AddComponent<RGInputField>();
         field.placeholder = new GameObject("Placeholder", typeof(RectTransform)).AddComponent<Text>();
         field.Select();

@@ -10,12 +10,12 @@ using GarnoNo.Haptic;
 using GarnoNo.Popup;
 using UnityEngine;
 using Xunit;
+using static Fresh;
 using Object = UnityEngine.Object;
 
 public class MenuTests
 {
     static string prefsFile;
-    static List<string> log;
 
     // A returning player who chose full consent, claimed a daily reward just now and saw the VIP offer.
     static readonly object[] Returning = { "UserInstalled", 1, "AdsConsent", 1, "AnalyticsConsent", 1, "ClaimedDay", 1,
@@ -30,7 +30,7 @@ public class MenuTests
         if (newPlayer && prefsFile != null) File.Delete(prefsFile);
         if (newPlayer) prefsFile = Path.GetTempFileName();
         else PlayerPrefs.Save();
-        EngineLoop.Reset();
+        Fresh.Engine();
         PlayerPrefs.Load(prefsFile);
         for (int i = 0; i < keys.Length; i += 2)
         {
@@ -38,8 +38,6 @@ public class MenuTests
             else PlayerPrefs.SetString((string)keys[i], (string)keys[i + 1]);
         }
         PlayerPrefs.Save();
-        log = new List<string>();
-        Debug.Listener = (type, message) => log.Add(type == LogType.Log ? message : type + ": " + message);
         GameHost.Start(prefsFile);
         GameHost.Frames(60);
     }
@@ -57,15 +55,13 @@ public class MenuTests
     static bool Shown(string name) => GameObject.Find(name) != null;
     static bool Switch(string name) => GameObject.Find(name).GetComponent<Animator>().GetBool("IsActive");
 
-    static void NoErrors() => Assert.DoesNotContain(log, l => l.StartsWith("Error") || l.StartsWith("Exception"));
-
     [Fact]
     public void LaunchStartsConsentAdsAndTenjinAndOpensTheDailyRewardsOnTheNextLaunch()
     {
         Launch(true);
         Assert.Equal(new[] { "CustomConsentDialogPopup" }, Popups());
-        Assert.Contains("MAX: initialised", log);
-        Assert.Contains("Tenjin: connect", log);
+        Assert.Contains("MAX: initialised", Log);
+        Assert.Contains("Tenjin: connect", Log);
         Assert.Equal(1, CarUserDataManager.Instance.PlayCounter);
         Do("tap CustomConsentDialogPopup.IntroOKButtonPressed", "wait 1");
         Assert.Empty(Popups());
@@ -74,7 +70,7 @@ public class MenuTests
         Assert.Equal(new[] { "DailyRewardsPopup" }, Popups());
         Assert.True(MaxSdkAndroid.HasUserConsent());
         Assert.Equal(2, CarUserDataManager.Instance.PlayCounter);
-        NoErrors();
+        Assert.Empty(Errors);
     }
 
     [Fact]
@@ -92,7 +88,7 @@ public class MenuTests
         Assert.Empty(Popups());
         LaunchReturning("WillShowVIPPopup", 1, "ShowVIPPopupGameCounter", 3, "AdsConsent", 0);
         Assert.DoesNotContain("PopupVIP", Popups());
-        NoErrors();
+        Assert.Empty(Errors);
     }
 
     [Fact]
@@ -119,7 +115,7 @@ public class MenuTests
         Launch(false);
         Assert.Equal(4, MissionsManager.Instance.ActiveMission);
         Assert.Equal(35, Gems);
-        NoErrors();
+        Assert.Empty(Errors);
     }
 
     [Fact]
@@ -144,7 +140,7 @@ public class MenuTests
         Launch(false);
         Assert.Equal(Vector3.one, Object.FindObjectOfType<GameModeController>().transform.localScale);
         Assert.True(GameModeController.IsMultiplayerSelected);
-        NoErrors();
+        Assert.Empty(Errors);
     }
 
     [Fact]
@@ -163,7 +159,7 @@ public class MenuTests
         Assert.Equal(new[] { "DailyRewardsPopup" }, Popups());
         Do("tap DailyRewardsPopup.OKButtonPressedAD", "wait 5");
         Assert.Equal(20 + 2 * 40, Gems);
-        NoErrors();
+        Assert.Empty(Errors);
     }
 
     [Fact]
@@ -189,7 +185,7 @@ public class MenuTests
         Assert.False(Shown("CarUnlockedPanel"));
         Assert.Equal(100, Gems);
         Assert.Empty(Popups());
-        NoErrors();
+        Assert.Empty(Errors);
     }
 
     [Fact]
@@ -209,7 +205,7 @@ public class MenuTests
         Assert.IsType<Car>(CarFactory.Instance.PlayerCar);
         Do("tap PopupMarket.CloseButtonPressed", "wait 1");
         Assert.Empty(Popups());
-        NoErrors();
+        Assert.Empty(Errors);
     }
 
     [Fact]
@@ -237,7 +233,7 @@ public class MenuTests
         Do("tap MarketCarItem.InstagramButtonPressed 11", "wait 1");
         Assert.True(Car("CarInstagramRuby").IsUnlocked);
         Assert.False(Car("CarNeon").IsUnlocked);
-        NoErrors();
+        Assert.Empty(Errors);
     }
 
     [Fact]
@@ -254,7 +250,7 @@ public class MenuTests
         Launch(false, "Timestamp", Ago(1.01));
         Do("tap MenuButtons.OnCarMarketButtonTap", "wait 1", "tap RubyBonusButton.OnTap");
         Assert.Equal(275, Gems);
-        NoErrors();
+        Assert.Empty(Errors);
     }
 
     [Fact]
@@ -277,7 +273,7 @@ public class MenuTests
         Assert.False(GameManager.Instance.VIPButton.activeSelf);
         Do("tap DailyRewardsPopup.OKButtonPressed", "wait 3");
         Assert.Equal(2 * 20, Gems);
-        NoErrors();
+        Assert.Empty(Errors);
     }
 
     [Fact]
@@ -299,7 +295,7 @@ public class MenuTests
         Do("tap SettingsPanel.OnMusicButtonTap", "tap SettingsPanel.OnHapticButtonTap");
         Assert.Equal(1, AudioListener.volume);
         Assert.False(RubyHapticManager.IsDisabled);
-        NoErrors();
+        Assert.Empty(Errors);
     }
 
     static string[] Pages() => Object.FindObjectsOfType<CustomConsentDialogPageHandler>().Select(p => p.name).ToArray();
@@ -328,7 +324,7 @@ public class MenuTests
         Launch(false);
         Assert.Equal(new[] { "DailyRewardsPopup" }, Popups());
         Assert.True(MaxSdkAndroid.HasUserConsent());
-        NoErrors();
+        Assert.Empty(Errors);
     }
 
     [Fact]
@@ -352,7 +348,7 @@ public class MenuTests
         Assert.Equal(new[] { "DailyRewardsPopup" }, Popups());
         Assert.True(Shown("Banner"));
         Assert.False(TenjinSDKManager.Instance.BaseTenjin.OptedIn);
-        NoErrors();
+        Assert.Empty(Errors);
     }
 
     [Fact]
@@ -367,7 +363,7 @@ public class MenuTests
             "InAppBrowser: open https://policies.google.com/privacy",
             "InAppBrowser: open https://www.tenjin.io/privacy/",
             "InAppBrowser: open http://publisher.example/terms/subscriptionsd.html" },
-            log.Where(l => l.StartsWith("InAppBrowser")));
-        NoErrors();
+            Log.Where(l => l.StartsWith("InAppBrowser")));
+        Assert.Empty(Errors);
     }
 }

@@ -1,19 +1,18 @@
 // The run (jobs 2-8): the scene the host builds, driven with taps, holds and releases as the player
 // gives them. The test only decides when to hold and release, from where the car is; the game drives.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using GarnoNo;
 using GarnoNo.ObstacleSystem;
 using TMPro;
 using UnityEngine;
 using Xunit;
+using static Fresh;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 
 public class RaceTests
 {
-    static List<string> errors;
     static GameManager Game => GameManager.Instance;
     static Car Player => RacingManager.Instance.PlayerCar;
     static double Gems => CarUserDataManager.Instance.Currency;
@@ -21,10 +20,8 @@ public class RaceTests
     // A player who has given consent (and seen the tutorial unless firstRun), on roads laid from a fixed seed.
     static void Launch(bool firstRun = false, bool multiplayerUnlocked = false, int seed = 1)
     {
-        EngineLoop.Reset();
+        Fresh.Engine();
         Random.InitState(seed);
-        errors = new List<string>();
-        Debug.Listener = (type, message) => { if (type != LogType.Log && type != LogType.Warning) errors.Add(type + ": " + message); };
         PlayerPrefs.SetInt("AdsConsent", 1);
         PlayerPrefs.SetInt("AnalyticsConsent", 1);
         if (!firstRun) PlayerPrefs.SetInt("IsTutorialShown", 1);
@@ -69,6 +66,8 @@ public class RaceTests
     static string Text(Component root, string name) =>
         root.GetComponentsInChildren<TextMeshProUGUI>(true).First(t => t.name == name).text;
 
+    static RoadObject Road(int count) => Object.FindObjectsOfType<RoadObject>().FirstOrDefault(r => r.RoadCount == count);
+
     [Fact]
     public void ARunStartsAndScoresAsIndexPointsPass()
     {
@@ -84,7 +83,7 @@ public class RaceTests
         Assert.Equal(2, Object.FindObjectOfType<TopPanel>().CurrentPoint);
         Assert.True(rig.position.y - rigStart.y > 2, "the camera follows past the start line");
         Assert.True(Object.FindObjectsOfType<RoadObject>().Length >= 8, "roads are laid ahead");
-        Assert.Empty(errors);
+        Assert.Empty(Errors);
     }
 
     [Fact]
@@ -115,7 +114,7 @@ public class RaceTests
         Assert.Equal(1f, Time.timeScale);
 
         Drive(() => first.RoadCount != 1); // the first road went back to the pool behind the car
-        Assert.Empty(errors);
+        Assert.Empty(Errors);
     }
 
     [Fact]
@@ -137,7 +136,7 @@ public class RaceTests
         Assert.False(RacingManager.Instance.IsFeverMode);
         Assert.Same(Player.CarDetails.Image, Player.GetComponent<SpriteRenderer>().sprite);
         Assert.Equal(Color.white, trail.startColor);
-        Assert.Empty(errors);
+        Assert.Empty(Errors);
     }
 
     [Fact]
@@ -155,7 +154,9 @@ public class RaceTests
         Assert.Equal(2, CarUserDataManager.Instance.HighScore);
         Assert.True(Game.IsGameOver);
         Assert.Equal(1, Game.GameCount);
-        Assert.Empty(errors);
+        Assert.True(Game.Score < Game.GameSettings.MinimumScoreForContinue); // so no continue offer
+        Assert.Null(Object.FindObjectOfType<ContinuePanel>());
+        Assert.Empty(Errors);
     }
 
     [Fact]
@@ -181,7 +182,7 @@ public class RaceTests
         int score = Game.Score;
         Drive(() => Game.Score > score + 1);
         Assert.True(Game.IsContinueUsed);
-        Assert.Empty(errors);
+        Assert.Empty(Errors);
     }
 
     [Fact]
@@ -199,7 +200,7 @@ public class RaceTests
         var levels = Game.GameSettings.RoadLevelColors.List;
         Assert.Equal(levels[1].BackgroundColor, camera.backgroundColor);
         Drive(() => Game.Score == 12); // the next level's points follow on
-        Assert.Empty(errors);
+        Assert.Empty(Errors);
     }
 
     [Fact]
@@ -212,7 +213,7 @@ public class RaceTests
         int value = RacingManager.Instance.IsFeverMode ? 2 : 1;
         Assert.Equal("+" + value, ruby.GetComponentInChildren<TextMeshPro>().text);
         Assert.Equal(value, Gems);
-        Assert.Empty(errors);
+        Assert.Empty(Errors);
     }
 
     [Fact]
@@ -236,22 +237,12 @@ public class RaceTests
         Assert.Equal((place + 1).GetOrderText(), Text(panel, "rankText"));
         Assert.All(cars, c => Assert.False(c.IsDeath)); // the idiot AI too
         Assert.Equal(0, Game.Score); // a race scores no points
-        Assert.Empty(errors);
+        Assert.Empty(Errors);
     }
 
-    static RoadObject Road(int count) => Object.FindObjectsOfType<RoadObject>().FirstOrDefault(r => r.RoadCount == count);
-
     [Fact]
-    public void NoContinueBelowTheMinimumScoreNorInMultiplayer()
+    public void AMultiplayerCrashEndsWithTheRaceFailedPanelAndNoContinue()
     {
-        Launch();
-        StartRun();
-        Drive(() => Game.IsFinished, noHoldFrom: 0);
-        GameHost.Run("wait 1");
-        Assert.Null(Object.FindObjectOfType<ContinuePanel>());
-        Assert.True(Game.Score < Game.GameSettings.MinimumScoreForContinue);
-        Assert.True(Game.IsGameOver);
-
         Launch(multiplayerUnlocked: true);
         GameHost.Run("tap GameModeController.OnModeButtonTap");
         StartRun();
@@ -260,7 +251,7 @@ public class RaceTests
         Assert.Null(Object.FindObjectOfType<ContinuePanel>());
         Assert.NotNull(Object.FindObjectOfType<RaceFailedPanelHandler>());
         Assert.Null(Object.FindObjectOfType<RaceCompletedPanelHandler>());
-        Assert.Empty(errors);
+        Assert.Empty(Errors);
     }
 
     [Fact]
@@ -284,7 +275,7 @@ public class RaceTests
         Assert.Equal(4, CarUserDataManager.Instance.HighScore);
         Assert.Equal("4", Text(Object.FindObjectOfType<EndGameScript>(), "bestScoreText"));
         Assert.Equal(2, Game.GameCount);
-        Assert.Empty(errors);
+        Assert.Empty(Errors);
     }
 
     [Fact]
@@ -305,6 +296,6 @@ public class RaceTests
         Assert.Equal("36", Text(topPanel, "destinationText"));
         GameHost.Run("wait 3");
         Drive(() => Game.Score == 21);
-        Assert.Empty(errors);
+        Assert.Empty(Errors);
     }
 }

@@ -6,19 +6,16 @@ using GarnoNo;
 using GarnoNo.Haptic;
 using UnityEngine;
 using Xunit;
+using static Fresh;
 
 public class ServiceTests
 {
-    static List<string> log;
-
     // Starts the scene and runs 2 s. returning: a player who has played before and chose full consent
     // (no consent dialog; the daily reward popup opens). tutorialShown: the first turn does not stop the time.
     // car: the id of the selected car.
     static void Start(bool returning = false, bool tutorialShown = false, string channel = null, int car = 1)
     {
-        EngineLoop.Reset();
-        log = new List<string>();
-        Debug.Listener = (type, message) => log.Add(type == LogType.Log ? message : type + ": " + message);
+        Fresh.Engine();
         if (channel != null) AndroidJavaObject.Channel = channel;
         if (returning)
             foreach (var key in new[] { "UserInstalled", "AdsConsent", "AnalyticsConsent" }) PlayerPrefs.SetInt(key, 1);
@@ -49,7 +46,7 @@ public class ServiceTests
 
         GameHost.Run("key Escape");
         Assert.Equal("UQuitGame", Calls.Last());
-        Assert.Contains("Application.Quit", log);
+        Assert.Contains("Application.Quit", Log);
     }
 
     [Fact]
@@ -71,7 +68,7 @@ public class ServiceTests
 
         int before = Calls.Count;
         GameHost.Run("key Escape");
-        Assert.Contains("Application.Quit", log);
+        Assert.Contains("Application.Quit", Log);
         Assert.Equal(before, Calls.Count); // quits without asking the activity
     }
 
@@ -157,7 +154,7 @@ public class ServiceTests
         GameHost.Run("tap SettingsPanel.OnSettingsButtonTap");
         GameHost.Run("tap SettingsPanel.OnHapticButtonTap");
         RubyHapticManager.Haptic(HapticTypes.LightImpact);
-        Assert.Single(log, "Haptic: LightImpact");
+        Assert.Single(Log, "Haptic: LightImpact");
         Assert.Equal(1, PlayerPrefs.GetInt("HapticDisabled"));
     }
 }
