@@ -87,7 +87,7 @@ public static partial class GameScene
         Set(R<SoundManager>(), "clips", clips, "groups", groups,
             "tireScreechingClips", new List<AudioClip> { new AudioClip("TireScreech1", 4f), new AudioClip("TireScreech2", 4f) });
 
-        // Popups are shown on the popup manager's own canvas.
+        // Popups are shown under the popup manager, on its own canvas (OpenHyperlinks looks it up).
         var popupManager = R<PopupManager>("PopupCanvas", true);
         A<Canvas>(popupManager.gameObject);
         Set(popupManager, "background", Inactive(Obj("Background", popupManager)));
@@ -116,8 +116,7 @@ public static partial class GameScene
         cam = C<Camera>(camObj);
         cam.orthographicSize = 8.5f;
         var zoom = C<LevelChangerUIHandler>(camObj);
-        Set(zoom, "currentCamera", cam, "speedParticle", C<SpeedParticle>(camObj.transform, "SpeedParticle"),
-            "camBackground", Set(C<BackgroundHandler>(camObj), "targetCamera", cam));
+        Set(zoom, "currentCamera", cam, "camBackground", Set(C<BackgroundHandler>(camObj), "targetCamera", cam));
         Set(gm, "cameraZoom", zoom, "shake", C<Shake>(camObj));
 
         startLine = C<StartLine>(Root("StartLine"));
@@ -132,7 +131,7 @@ public static partial class GameScene
         Inactive(highScoreLine.gameObject);
         var topPanel = C<TopPanel>(canvas, "TopPanel");
         Set(topPanel, "barWidth", 500f);
-        Set(racing, "startPoint", At(racing.gameObject, "RoadStart", 0, 0), "levelChanger", zoom, "topPanel", topPanel,
+        Set(racing, "levelChanger", zoom, "topPanel", topPanel,
             "perfectText", C<PerfectText>(canvas, "PerfectText"), "perfectLight", C<PerfectLightHandler>(canvas, "PerfectLight"),
             "highScoreLine", highScoreLine);
 
@@ -203,7 +202,7 @@ public static partial class GameScene
         var continuePanel = C<ContinuePanel>(endGame, "ContinuePanel");
         C<CanvasGroup>(continuePanel.gameObject).alpha = 0;
         Set(continuePanel, "loadingPopupTemplate", loadingPopup);
-        Set(endGame, "continuePanel", continuePanel, "retryButton", C<Button>(endGame, "RetryButton").gameObject);
+        Set(endGame, "continuePanel", continuePanel);
         Inactive(continuePanel.gameObject);
         Inactive(endGame.gameObject);
 
@@ -213,7 +212,7 @@ public static partial class GameScene
         var endRace = C<EndRaceScript>(canvas, "EndRacePanel");
         var completed = C<RaceCompletedPanelHandler>(endRace, "RaceCompletedPanel");
         Set(completed, "resultTexts", Enumerable.Range(1, 4).Select(i => C<TextMeshProUGUI>(completed, "Result" + i)).ToList());
-        Set(endRace, "raceCompletedPanel", completed, "raceFailedPanel", C<RaceFailedPanelHandler>(endRace, "RaceFailedPanel"));
+        Set(endRace, "raceCompletedPanel", completed);
 
         Set(gm, "endGamePanel", endGame, "endRacePanel", endRace, "tutorial", tutorial,
             "continuePanel", continuePanel, "resumeCountdownText", resume, "startMenu", startMenu,
