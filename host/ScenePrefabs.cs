@@ -1,5 +1,5 @@
 // The prefabs of the game scene: popup templates, the market item, and the pooled objects (roads,
-// cars, pins, rubies, trails, drifting points, sound objects, mission buttons).
+// cars, pin joints, rubies, trails, drifting points, sound objects, mission buttons).
 using System.Collections.Generic;
 using System.Linq;
 using GarnoNo;
