@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using GarnoNo;
-using GarnoNo.CustomConsentDialog;
 using GarnoNo.Popup;
 using TMPro;
 using UnityEngine;
@@ -16,26 +15,24 @@ public static partial class GameScene
 {
     static List<GameObject> roots;
     static List<Component> toFill;
-    static List<Action> after;
     static GameObject prefabs; // inactive holder: its (active) children are the prefabs the scripts Instantiate
     static Transform canvas;
     static Camera cam;
     static GameManager gm;
+    static StartLine startLine;
 
     public static void Build()
     {
         roots = new List<GameObject>();
         toFill = new List<Component>();
-        after = new List<Action>();
         prefabs = Root("Prefabs");
         cars = Cars();
         Popups();
         Managers();
-        canvas = C<Canvas>(Root("Canvas", true)).transform;
+        canvas = Root("Canvas", true).transform;
         World();
         Menus();
         foreach (var c in toFill) Prepare(c);
-        foreach (var a in after) a();
         foreach (var r in roots) if (r != prefabs) r.SetActive(true);
     }
 
@@ -90,7 +87,7 @@ public static partial class GameScene
         Set(R<SoundManager>(), "clips", clips, "groups", groups,
             "tireScreechingClips", new List<AudioClip> { new AudioClip("TireScreech1", 4f), new AudioClip("TireScreech2", 4f) });
 
-        // Popups are shown on the popup manager's own canvas.
+        // Popups are shown under the popup manager, on its own canvas (OpenHyperlinks looks it up).
         var popupManager = R<PopupManager>("PopupCanvas", true);
         A<Canvas>(popupManager.gameObject);
         Set(popupManager, "background", Inactive(Obj("Background", popupManager)));
@@ -119,8 +116,7 @@ public static partial class GameScene
         cam = C<Camera>(camObj);
         cam.orthographicSize = 8.5f;
         var zoom = C<LevelChangerUIHandler>(camObj);
-        Set(zoom, "currentCamera", cam, "speedParticle", C<SpeedParticle>(camObj.transform, "SpeedParticle"),
-            "camBackground", Set(C<BackgroundHandler>(camObj), "targetCamera", cam));
+        Set(zoom, "currentCamera", cam, "camBackground", Set(C<BackgroundHandler>(camObj), "targetCamera", cam));
         Set(gm, "cameraZoom", zoom, "shake", C<Shake>(camObj));
 
         startLine = C<StartLine>(Root("StartLine"));
@@ -132,11 +128,10 @@ public static partial class GameScene
 
         var racing = R<RacingManager>();
         var highScoreLine = C<GarnoNo.ObstacleSystem.HighScoreLine>(racing, "HighScoreLine");
-        A<SpriteRenderer>(highScoreLine.gameObject).size = new Vector2(3, 0.15f);
         Inactive(highScoreLine.gameObject);
         var topPanel = C<TopPanel>(canvas, "TopPanel");
         Set(topPanel, "barWidth", 500f);
-        Set(racing, "startPoint", At(racing.gameObject, "RoadStart", 0, 0), "levelChanger", zoom, "topPanel", topPanel,
+        Set(racing, "levelChanger", zoom, "topPanel", topPanel,
             "perfectText", C<PerfectText>(canvas, "PerfectText"), "perfectLight", C<PerfectLightHandler>(canvas, "PerfectLight"),
             "highScoreLine", highScoreLine);
 
@@ -146,8 +141,6 @@ public static partial class GameScene
         Set(factory, "spawnPoints", new[] { 1.5f, 3f, 4.5f, 6f }.Select((y, i) => At(factory.gameObject, "SpawnPoint" + i, 0, y)).ToArray(),
             "rankingIndicator", ranking);
     }
-
-    static StartLine startLine;
 
     static void Menus()
     {
@@ -181,9 +174,8 @@ public static partial class GameScene
             return (RectTransform)b.transform;
         }
         Set(settings, "soundSprits", new[] { Blank<Sprite>("SoundOff"), Blank<Sprite>("SoundOn") },
-            "background", (RectTransform)Obj("Background", settings).transform, "soundButton", Btn("SoundButton", true),
-            "hapticButton", Btn("HapticButton", true), "restoreButton", Btn("RestoreButton", false),
-            "consentButton", Btn("ConsentButton", true), "settingsButton", C<Button>(settings, "SettingsButton"));
+            "soundButton", Btn("SoundButton", true), "hapticButton", Btn("HapticButton", true),
+            "restoreButton", Btn("RestoreButton", false), "consentButton", Btn("ConsentButton", true));
 
         var tutorial = C<Tutorial>(canvas, "Tutorial");
         C<CanvasGroup>(tutorial.gameObject).alpha = 0;
@@ -210,7 +202,7 @@ public static partial class GameScene
         var continuePanel = C<ContinuePanel>(endGame, "ContinuePanel");
         C<CanvasGroup>(continuePanel.gameObject).alpha = 0;
         Set(continuePanel, "loadingPopupTemplate", loadingPopup);
-        Set(endGame, "continuePanel", continuePanel, "retryButton", C<Button>(endGame, "RetryButton").gameObject);
+        Set(endGame, "continuePanel", continuePanel);
         Inactive(continuePanel.gameObject);
         Inactive(endGame.gameObject);
 
@@ -220,10 +212,10 @@ public static partial class GameScene
         var endRace = C<EndRaceScript>(canvas, "EndRacePanel");
         var completed = C<RaceCompletedPanelHandler>(endRace, "RaceCompletedPanel");
         Set(completed, "resultTexts", Enumerable.Range(1, 4).Select(i => C<TextMeshProUGUI>(completed, "Result" + i)).ToList());
-        Set(endRace, "raceCompletedPanel", completed, "raceFailedPanel", C<RaceFailedPanelHandler>(endRace, "RaceFailedPanel"));
+        Set(endRace, "raceCompletedPanel", completed);
 
         Set(gm, "endGamePanel", endGame, "endRacePanel", endRace, "tutorial", tutorial,
             "continuePanel", continuePanel, "resumeCountdownText", resume, "startMenu", startMenu,
-            "vipPopupTemplate", vipPopup, "rateUsPopupTemplate", ratingPopup, "consentBanner", banner);
+            "vipPopupTemplate", vipPopup, "consentBanner", banner);
     }
 }
