@@ -216,6 +216,6 @@ public static partial class GameScene
 
         Set(gm, "endGamePanel", endGame, "endRacePanel", endRace, "tutorial", tutorial,
             "continuePanel", continuePanel, "resumeCountdownText", resume, "startMenu", startMenu,
-            "vipPopupTemplate", vipPopup, "consentBanner", banner);
+            "vipPopupTemplate", vipPopup, "rateUsPopupTemplate", Prefab<PopupRating>("RatingPopup"), "consentBanner", banner);
     }
 }

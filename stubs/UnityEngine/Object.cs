@@ -54,6 +54,7 @@ namespace UnityEngine
         // Active objects only, as in Unity.
         public static T FindObjectOfType<T>() where T : Object => Engine.FindObjects<T>().FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => Engine.FindObjects<T>().ToArray();
+        public static Object[] FindObjectsOfType(Type type) => Engine.FindObjects<Object>().Where(type.IsInstanceOfType).ToArray();
     }
 
     public sealed class GameObject : Object
