@@ -277,7 +277,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void SettingsSoundAndHapticsAreKeptAcrossRuns()
+    public void SettingsSoundAndHapticsAreKeptAcrossRunsAndTheConsentButtonReopensTheDialog()
     {
         LaunchReturning();
         Do("tap SettingsPanel.OnSettingsButtonTap", "wait 1");
@@ -295,6 +295,8 @@ public class MenuTests
         Do("tap SettingsPanel.OnMusicButtonTap", "tap SettingsPanel.OnHapticButtonTap");
         Assert.Equal(1, AudioListener.volume);
         Assert.False(RubyHapticManager.IsDisabled);
+        Do("tap SettingsPanel.OnConsentButtonTap", "wait 1");
+        Assert.Contains("CustomConsentDialogPopup", Popups());
         Assert.Empty(Errors);
     }
 
