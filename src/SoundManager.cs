@@ -47,6 +47,7 @@ public class SoundManager : MonoSingleton<SoundManager> {
     }
     public static void StopLightningShock(float transitionTime = 0.2f)
     {
+        if(MonoSingleton<SoundManager>.Instance.lightningShock == null) return;
         iTween.StopByName(MonoSingleton<SoundManager>.Instance.lightningShock.gameObject, "ModularSoundOn");
 		iTween.ValueTo(MonoSingleton<SoundManager>.Instance.lightningShock.gameObject, iTween.Hash("name", "ModularSoundOff", "from", MonoSingleton<SoundManager>.Instance.lightningShock.volume, "to", 0f, "time", transitionTime, "onupdate", "VolumeControl", "oncomplete", "Stop", "easetype", iTween.EaseType.easeOutSine));
     }

@@ -117,7 +117,11 @@ public class ServiceTests
         GameHost.Run("tap SettingsPanel.OnSettingsButtonTap");
 
         GameHost.Run("tap StartMenu.StartGame");
-        GameHost.Run("wait 3");
+        GameHost.Run("wait 2");
+        GameHost.Run("hold");
+        GameHost.Run("release"); // before the rope reaches the pin: no shock has played yet
+        Assert.Empty(Errors);
+        GameHost.Run("wait 1");
         GameHost.Run("hold");
         GameHost.Run("wait 0.5");
         var drift = new[] { Playing("TireScreech"), Playing("LightningShock") };
