@@ -5,8 +5,8 @@
  * random setups on the next spawn points, the first smartAICount of them smart, with generated
  * names; their skill follows the player's multiplayer rank. Cars come from the object pool: one
  * pool item per car type, keyed by the CarTypes name. UpdateRacingStats ranks the cars by their
- * RacingStats (road reached, trigger of that road, then who got there first) and shows the
- * player's place on the ranking indicator.
+ * RacingStats (road reached, trigger of that road, then who got there first) and, until the
+ * player's race has ended, shows the player's place on the ranking indicator.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -114,7 +114,8 @@ public class CarFactory : MonoSingleton<CarFactory>
         foreach (var car in GetCurrentRanking().ToList())
             car.CurrentRank = rank++;
 
-        rankingIndicator.UpdateRanking(PlayerCar.CurrentRank);
+        if (!GameManager.Instance.IsFinished)
+            rankingIndicator.UpdateRanking(PlayerCar.CurrentRank);
     }
 
     public void OnRaceFinish()

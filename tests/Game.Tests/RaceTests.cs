@@ -251,6 +251,9 @@ public class RaceTests
         Assert.Null(Object.FindObjectOfType<ContinuePanel>());
         Assert.NotNull(Object.FindObjectOfType<RaceFailedPanelHandler>());
         Assert.Null(Object.FindObjectOfType<RaceCompletedPanelHandler>());
+        GameHost.Run("wait 10"); // the other cars race on and pass the player
+        Assert.Equal(3, Player.CurrentRank);
+        Assert.Null(Object.FindObjectOfType<PlayerRankingIndicatorHandler>());
         Assert.Empty(Errors);
     }
 
