@@ -97,7 +97,10 @@ public static class GameHost
             gm.IsContinueUsed ? "continued" : null, Time.timeScale != 1 ? "timeScale=" + Time.timeScale.ToString("0.##", CultureInfo.InvariantCulture) : null }
             .Where(f => f != null));
         string popups = string.Join(",", Object.FindObjectsOfType<PopupBase>().Select(p => p.GetType().Name));
-        return string.Format(CultureInfo.InvariantCulture, "[t={0:0.00}] score {1} best {2} gems {3} flags [{4}] popups [{5}]",
-            Time.time, gm.Score, data.HighScore, data.Currency, flags, popups);
+        var cars = CarFactory.Instance.Cars;
+        string place = RacingManager.Instance.IsMultiplayer && gm.IsStarted
+            ? " place " + (CarFactory.Instance.PlayerCar.CurrentRank + 1) + "/" + cars.Count : "";
+        return string.Format(CultureInfo.InvariantCulture, "[t={0:0.00}] score {1} best {2} gems {3} flags [{4}] popups [{5}]{6}",
+            Time.time, gm.Score, data.HighScore, data.Currency, flags, popups, place);
     }
 }
