@@ -24,8 +24,6 @@ public class CarLoadingManager : MonoSingleton<CarLoadingManager>
 
     public void LoadScene(string sceneName)
     {
-        // Saves the player's data before the scene changes, as a phone may close the app at any time.
-        PlayerPrefs.Save();
         SceneManager.LoadScene(sceneName);
     }
 }

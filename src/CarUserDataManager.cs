@@ -74,7 +74,6 @@ public class CarUserDataManager : MonoSingleton<CarUserDataManager>
             return false;
 
         HighScore = score;
-        PlayerPrefs.Save();
         return true;
     }
 
@@ -145,8 +144,7 @@ public class CarUserDataManager : MonoSingleton<CarUserDataManager>
     }
 
     /// <summary>
-    /// Seconds played in total, as saved. GameManager counts the play time but saves none of it,
-    /// so this stays at what an earlier save left (0 on a new device).
+    /// Seconds played in total, as saved under GameplayTime; 0 when nothing is saved.
     /// </summary>
     public float GameplayTime => PlayerPrefs.GetFloat(GameplayTimeKey, 0);
 }

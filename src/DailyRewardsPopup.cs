@@ -114,7 +114,7 @@ public class DailyRewardsPopup : PopupBase
         // The count is read after the claim, so it includes a car that was just unlocked.
         int currentCarCount = MonoSingleton<DailyRewardsManager>.Instance.ClaimedCars;
 
-        // When the day-five claim unlocked a car (the fourth one too), the car screen shows the
+        // When the day-five claim unlocked a car, whichever car it is, the car screen shows the
         // image at count minus one. For example, the first unlock leaves the count at 1 and shows
         // DailyCarImages[0], the image the tile showed before the claim.
         if(claimedDay == 4 && currentCarCount > carCountBefore)

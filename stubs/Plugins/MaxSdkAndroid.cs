@@ -1,6 +1,7 @@
 // Stands in for the AppLovin MAX ad SDK (MaxSdkBase, MaxSdkAndroid, MaxSdkCallbacks). Written from the game's calls
 // in src/ (AdsManager, ContinuePanel, MarketCarItem, RubyBonusButton, GameManager), not from the SDK. The ad network is
-// always there: initialising and loading succeed at once, and a rewarded ad plays at once to its end.
+// always there: initialising succeeds at once, a rewarded ad's load answers on the next frame, and a rewarded ad
+// plays at once to its end.
 using System;
 using UnityEngine;
 

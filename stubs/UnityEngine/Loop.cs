@@ -427,7 +427,7 @@ namespace UnityEngine
     /// <summary>Input as the host sets it (SetMouseButton, SetMousePosition, PressKey).</summary>
     public static class Input
     {
-        static readonly bool[] held = new bool[3], last = new bool[3], down = new bool[3], up = new bool[3];
+        static readonly bool[] held = new bool[3], last = new bool[3], down = new bool[3];
         static readonly HashSet<KeyCode> pending = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>();
         public static Vector3 mousePosition { get; private set; }
 
@@ -437,17 +437,16 @@ namespace UnityEngine
 
         public static bool GetMouseButton(int button) => held[button];
         public static bool GetMouseButtonDown(int button) => down[button];
-        public static bool GetMouseButtonUp(int button) => up[button]; // named in the host contract
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
 
         internal static void BeginFrame()
         {
-            for (int i = 0; i < 3; i++) { down[i] = held[i] && !last[i]; up[i] = !held[i] && last[i]; last[i] = held[i]; }
+            for (int i = 0; i < 3; i++) { down[i] = held[i] && !last[i]; last[i] = held[i]; }
             keysDown.Clear(); keysDown.UnionWith(pending); pending.Clear();
         }
         internal static void Clear()
         {
-            for (int i = 0; i < 3; i++) held[i] = last[i] = down[i] = up[i] = false;
+            for (int i = 0; i < 3; i++) held[i] = last[i] = down[i] = false;
             pending.Clear(); keysDown.Clear(); mousePosition = Vector3.zero;
         }
     }
@@ -491,10 +490,8 @@ namespace UnityEngine
         internal static void Clear() { prefs.Clear(); path = null; }
 
         public static bool HasKey(string key) => prefs.ContainsKey(key);
-        public static void DeleteKey(string key) => prefs.Remove(key); // named in the host contract
         public static void DeleteAll() => prefs.Clear();
         public static void SetInt(string key, int value) => prefs[key] = ('i', value.ToString(System.Globalization.CultureInfo.InvariantCulture));
-        public static void SetFloat(string key, float value) => prefs[key] = ('f', value.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
         public static void SetString(string key, string value) => prefs[key] = ('s', value ?? "");
         public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) => prefs.TryGetValue(key, out var v) && v.type == 'i' ? int.Parse(v.value, System.Globalization.CultureInfo.InvariantCulture) : defaultValue;

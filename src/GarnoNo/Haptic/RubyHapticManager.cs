@@ -1,8 +1,7 @@
 /*
  * Fires the device's haptic feedback unless the player turned it off in the settings; the switch
- * is kept in PlayerPrefs. Each haptic fired is written to the log. withVibrateFallback allows a
- * plain vibration where the device has no haptic of that type (Android); a light bump between cars
- * passes false so it never buzzes the whole phone.
+ * is kept in PlayerPrefs. Each haptic fired is written to the log, with a note when the caller
+ * passed withVibrateFallback false.
  */
 using UnityEngine;
 
