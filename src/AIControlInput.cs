@@ -141,6 +141,7 @@ public class AIControlInput : BaseControlInput
         if (car.DetectAIFlingGuide())
         {
             currentState = AIStates.Flinging;
+            isEarlyReleasing = IsAffectedByEarlyReleases && UnityEngine.Random.value < 0.5f;
             IsFlinging = false;
             stateStart = true;
         }
@@ -152,7 +153,7 @@ public class AIControlInput : BaseControlInput
 
     void DetectReleaseGuide(Car car)
     {
-        bool detected = isEarlyReleasing ? car.DetectAIReleaseGuide() : car.DetectAIEarlyReleaseGuide();
+        bool detected = isEarlyReleasing ? car.DetectAIEarlyReleaseGuide() : car.DetectAIReleaseGuide();
 
         if (detected)
         {

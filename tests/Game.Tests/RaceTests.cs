@@ -228,8 +228,13 @@ public class RaceTests
         Assert.Equal(3, rivals.Select(c => c.DriverName).Distinct().Count());
         Assert.Contains(rivals, c => !((AIControlInput)c.Driver).IsSmart);
         Assert.Equal(new[] { 0, 1, 2, 3 }, cars.Select(c => c.CurrentRank).OrderBy(r => r));
+        int turns = 0, perfects = 0;
+        foreach (var car in rivals.Where(c => ((AIControlInput)c.Driver).IsSmart))
+            car.OnTurn += (c, perfect) => { turns++; if (perfect) perfects++; };
 
         Drive(() => Game.IsFinished, seconds: 90);
+        // The smart AIs let go on the release guide (a perfect turn), but on some turns choose an early release.
+        Assert.InRange(perfects, turns / 2 + 1, turns - 1);
         GameHost.Run("wait 1");
         var panel = Object.FindObjectOfType<RaceCompletedPanelHandler>();
         Assert.NotNull(panel);
