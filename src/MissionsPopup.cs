@@ -44,7 +44,8 @@ public class MissionsPopup : PopupBase
             mission.transform.localScale = Vector3.one;
             mission.MissionInfo = curMission;
            
-            mission.Initialize(i+1, MissionsManager.Instance.IsActive(i));
+            var index = missions.IndexOf(curMission);
+            mission.Initialize(index + 1, MissionsManager.Instance.IsActive(index));
             mission.Popup = this;
             buttons.Add(mission);
         }
@@ -70,7 +71,7 @@ public class MissionsPopup : PopupBase
             activeIndex = active - 3;
         var interval = .1f;
         var curDelay = delay;
-        for (int i = activeIndex; i < activeIndex + 7; i++)
+        for (int i = Mathf.Max(activeIndex, 0); i < activeIndex + 7 && i < buttons.Count; i++)
         {
             buttons[i].PopIn(curDelay);
             curDelay += interval;
@@ -100,7 +101,8 @@ public class MissionsPopup : PopupBase
     {
         for (int i = 0; i < buttons.Count; i++)
         {
-            buttons[i].Initialize(i+1, MissionsManager.Instance.IsActive(i));
+            var index = MissionsManager.Instance.Missions.List.IndexOf(buttons[i].MissionInfo);
+            buttons[i].Initialize(index + 1, MissionsManager.Instance.IsActive(index));
         }
     }
 

@@ -119,6 +119,22 @@ public class MenuTests
     }
 
     [Fact]
+    public void MissionButtonsActOnTheirOwnMissionWhenTheListLeavesOneOut()
+    {
+        LaunchReturning("MissionValue_Mission1", 10, "MissionValue_Mission2", 3);
+        var missions = MissionsManager.Instance.Missions.List; // six, the multiplayer one first: five buttons
+        var race = missions.Last();
+        missions.RemoveRange(5, missions.Count - 5);
+        missions.Insert(0, race);
+        Do("tap MenuButtons.OnMissonsButtonTap", "wait 1");
+        Assert.Equal(5, Object.FindObjectsOfType<MissionButton>().Length);
+        Do("tap MissionButton.ClaimButtonPressed 1", "wait 3", "tap MissionButton.ClaimButtonPressed 2", "wait 3");
+        Assert.Equal(25 + 25, Gems);
+        Assert.True(missions[1].IsClaimed && missions[2].IsClaimed);
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
     public void TheFifthClaimedMissionUnlocksTheMultiplayerMode()
     {
         var keys = new List<object> { "MissionValue_Mission5", 1 };
@@ -287,6 +303,9 @@ public class MenuTests
         Assert.False(Switch("SoundButton") || Switch("HapticButton"));
         Do("tap SettingsPanel.OnSettingsButtonTap", "wait 1");
         Assert.False(Shown("SoundButton"));
+        Do("tap SettingsPanel.OnSettingsButtonTap", "wait 1"); // reopened, every button is back
+        Assert.True(Shown("HapticButton") && Shown("ConsentButton"));
+        Assert.Equal(new Vector2(41, 41), ((RectTransform)GameObject.Find("ConsentButton").transform).sizeDelta);
 
         Launch(false);
         Assert.Equal(0, AudioListener.volume);
