@@ -22,6 +22,8 @@ public class SettingsPanel : RGMonoBehaviour
     [SerializeField]
     private Button settingsButton;
 
+    private float backgroundWidth;
+
     public bool IsSoundDisabled
     {
         get{
@@ -36,6 +38,7 @@ public class SettingsPanel : RGMonoBehaviour
     void Start()
     {
         isOpen = false;
+        backgroundWidth = background.sizeDelta.x;
         AudioListener.volume = IsSoundDisabled ? 0 : 1;
         CustomConsentDialogManager.Instance.ConsentCheckListener += UpdateConsentButton;
         CustomConsentDialogManager.Instance.ConsentCheckListener += HandleConsentButtonInteractivity;
@@ -56,8 +59,15 @@ public class SettingsPanel : RGMonoBehaviour
         iTween.Stop(gameObject);
 
         soundButton.gameObject.SetActive(true);
+        hapticButton.gameObject.SetActive(true);
+        restoreButton.gameObject.SetActive(true);
+        consentButton.gameObject.SetActive(true);
 
+        iTween.ValueTo(background.gameObject, iTween.Hash("from", background.sizeDelta, "to", new Vector2(backgroundWidth, background.sizeDelta.y), "time", .25f, "easetype", iTween.EaseType.easeOutBack, "onupdate", "OnBackgroundSizeUpdate", "onupdatetarget", gameObject));
         iTween.ValueTo(soundButton.gameObject, iTween.Hash("from", soundButton.sizeDelta, "to", new Vector2(41, 41), "time", .15f, "delay", .05f, "easetype", iTween.EaseType.easeOutBack, "onupdate", "OnSoundButtonSizeUpdate", "onupdatetarget", gameObject));
+        iTween.ValueTo(hapticButton.gameObject, iTween.Hash("from", hapticButton.sizeDelta, "to", new Vector2(41, 41), "time", .15f, "delay", .1f, "easetype", iTween.EaseType.easeOutBack, "onupdate", "OnHapticButtonSizeUpdate", "onupdatetarget", gameObject));
+        iTween.ValueTo(restoreButton.gameObject, iTween.Hash("from", restoreButton.sizeDelta, "to", new Vector2(41, 41), "time", .15f, "delay", .15f, "easetype", iTween.EaseType.easeOutBack, "onupdate", "OnRestoreButtonSizeUpdate", "onupdatetarget", gameObject));
+        iTween.ValueTo(consentButton.gameObject, iTween.Hash("from", consentButton.sizeDelta, "to", new Vector2(41, 41), "time", .15f, "delay", .2f, "easetype", iTween.EaseType.easeOutBack, "onupdate", "OnConsentButtonSizeUpdate", "onupdatetarget", gameObject));
         iTween.RotateTo(settingsButton.gameObject, iTween.Hash("z", -45, "time", .3f, "easetype", iTween.EaseType.easeOutBack, "oncomplete", "OnAnimationComplete", "oncompletetarget", gameObject));
 
     
