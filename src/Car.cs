@@ -591,7 +591,7 @@ public class Car : PoolableObject
 
         var isTutorialShowing = false;
 
-        while (!isTutorialReleaseTime)
+        while (!isTutorialReleaseTime && !IsDeath)
         {
             if (!isFlinging)
             {
