@@ -43,7 +43,7 @@ public class SDKManager : MonoBehaviour
         {
             if (!instance)
             {
-                instance = new SDKManager();
+                instance = FindObjectOfType<SDKManager>();
             }
 
             return instance;
@@ -57,7 +57,7 @@ public class SDKManager : MonoBehaviour
     void Awake()
     {
 
-        if (!instance)
+        if (!instance || instance == this)
         {
             instance = this;
             DontDestroyOnLoad(gameObject);
@@ -66,6 +66,7 @@ public class SDKManager : MonoBehaviour
         else
         {
             Destroy(gameObject);
+            return;
         }
 
         if (m_SDKType != SDKType.AD)
