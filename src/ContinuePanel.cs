@@ -77,9 +77,10 @@ public class ContinuePanel : RGMonoBehaviour
     public IEnumerator BeginCountdown(float delay, float delayStep)
     {
         // These lines put the visuals in their start state: the glow is transparent, the image is
-        // at zero scale, the ring is full and the skip button is invisible.
+        // at zero scale, the ring is full and the skip button is invisible at full size.
         OnGlowFadeUpdate(0);
         countdownImage.localScale = Vector3.zero;
+        noThanksButton.transform.localScale = Vector3.one;
         scaleInEase = iTween.EaseType.easeOutBack;
 
         countdownRing.fillAmount = 1;

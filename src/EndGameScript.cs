@@ -74,7 +74,7 @@ public class EndGameScript : RGMonoBehaviour
         // one from nothing.
         currentScoreText.transform.localScale = rubyBonusButton.transform.localScale = bestScoreGroup.transform.localScale = retryButton.transform.localScale = Vector3.zero;
 
-        rubyBonusButton.OnRewardCollected += OnRewardCollected;
+        rubyBonusButton.OnRewardCollected = OnRewardCollected;
 
         // Waits for the 0.2 s fade-in before the pops start.
         yield return new WaitForSeconds(0.2f);

@@ -17,6 +17,8 @@ public class PointIndexText : RGMonoBehaviour
 
   private float initialAlpha;
 
+  private Vector3 initialScale;
+
   private int index;
 
   public int Index
@@ -37,6 +39,7 @@ public class PointIndexText : RGMonoBehaviour
   private void Awake()
   {
     initialAlpha = text.color.a;
+    initialScale = transform.localScale;
   }
 
   #endregion
@@ -49,6 +52,7 @@ public class PointIndexText : RGMonoBehaviour
   public void Reset()
   {
     iTween.Stop(gameObject);
+    transform.localScale = initialScale;
   }
 
   public void SetColor(Color color)
@@ -68,8 +72,8 @@ public class PointIndexText : RGMonoBehaviour
   {
     iTween.Stop(gameObject);
     text.color = text.color.ChangeAlpha(1f);
-    var val = transform.localScale;
-    transform.localScale *= 1.25f;
+    var val = initialScale;
+    transform.localScale = val * 1.25f;
     iTween.ScaleTo(gameObject, iTween.Hash("x", val.x, "y", val.y, "time", 0.25f, "easetype", iTween.EaseType.easeInSine));
   }
 

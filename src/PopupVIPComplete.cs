@@ -49,8 +49,8 @@ public class PopupVIPComplete : PopupBase
 
   private IEnumerator ShowRoutine(float delay)
   {
-    SoundManager.PlaySound(AudioTypes.VIPActivate);
     yield return new WaitForSeconds(delay);
+    SoundManager.PlaySound(AudioTypes.VIPActivate);
   }
 
   public void CloseButtonTapped()

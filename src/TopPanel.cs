@@ -166,12 +166,16 @@ public class TopPanel : RGMonoBehaviour
 
         highscoreText.text = string.Format("{0}", highScore);
 
-        // Below a tenth of the bar the marker and text are hidden, and this method never
-        // re-activates them.
+        // Below a tenth of the bar the marker and text are hidden; from there on they show again.
         if (fillAmount < 0.1f)
         {
             highscoreBg.gameObject.SetActive(false);
             highscoreText.gameObject.SetActive(false);
+        }
+        else
+        {
+            highscoreBg.gameObject.SetActive(true);
+            highscoreText.gameObject.SetActive(true);
         }
     }
 }

@@ -37,6 +37,7 @@ namespace GarnoNo.Economy
             private set
             {
                 currentLevel = value;
+                isDirtyMaxPower = true;
                 isDirtyPower = true;
                 isDirtyPrice = true;
                 PlayerPrefs.SetInt(Setup.SaveKey, currentLevel);
