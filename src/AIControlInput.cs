@@ -63,7 +63,7 @@ public class AIControlInput : BaseControlInput
 
     void IdiotAI()
     {
-        timer += (float)TimeManager.DeltaTime;
+        timer += TimeManager.DeltaTime;
 
         if (Mathf.Repeat(timer, WaitTime + PressTime) < WaitTime)
         {
@@ -133,7 +133,7 @@ public class AIControlInput : BaseControlInput
     {
         if (timer < flingCooldown)
         {
-            timer += (float)TimeManager.DeltaTime;
+            timer += TimeManager.DeltaTime;
             IsFlinging = false;
             return;
         }
@@ -185,7 +185,7 @@ public class AIControlInput : BaseControlInput
             }
         }
 
-        timer += (float)TimeManager.DeltaTime;
+        timer += TimeManager.DeltaTime;
 
         if (timer >= releaseWaitTime)
         {
@@ -235,7 +235,7 @@ public class AIControlInput : BaseControlInput
             releaseWaitTime = Mathf.Lerp(0, maxWait, UnityEngine.Random.value);
         }
 
-        timer += (float)TimeManager.DeltaTime;
+        timer += TimeManager.DeltaTime;
 
         if (timer >= releaseWaitTime)
         {

@@ -182,7 +182,7 @@ public class Car : PoolableObject
             {
                 var pinRoad = LastPinRoad.transform;
                 int pinFlip = pinRoad.localScale.x < 0 ? 1 : 0;
-                var angle = Helper.AngleBetweenVector2(transform.position.xy(), (activePin).transform.position.xy());
+                var angle = Helper.AngleBetweenVector2(transform.position.xy(), activePin.transform.position.xy());
                 var target = 180 * pinFlip + angle;
                 var current = pinRoad.localRotation.eulerAngles.z;
 
@@ -412,7 +412,7 @@ public class Car : PoolableObject
                 if (pinRoad == null) { return; }
 
                 int pinFlip = pinRoad.localScale.x < 0 ? 1 : 0;
-                var angle = Helper.AngleBetweenVector2(transform.position.xy(), (activePin).transform.position.xy());
+                var angle = Helper.AngleBetweenVector2(transform.position.xy(), activePin.transform.position.xy());
                 var target = 180 * pinFlip + angle;
                 var matrix = new Matrix4x4();
                 matrix.SetTRS(Vector3.zero, Quaternion.Euler(0, 0, target), Vector3.one);
@@ -932,7 +932,7 @@ public class Car : PoolableObject
 
     Pin GetPinConnection()
     {
-        return (bool)LastPinRoad ? LastPinRoad.Pin : null;
+        return LastPinRoad ? LastPinRoad.Pin : null;
     }
 
     public void StopCar()

@@ -92,7 +92,7 @@ public class GameManager : MonoSingleton<GameManager>
             int difference = value - score;
             score = value;
             difficultyScoreCounter += difference;
-            globalDifficulty = Mathf.InverseLerp(6f, 65f, (float)difficultyScoreCounter);
+            globalDifficulty = Mathf.InverseLerp(6f, 65f, difficultyScoreCounter);
         }
     }
 
@@ -414,7 +414,7 @@ public class GameManager : MonoSingleton<GameManager>
         if (show)
         {
             // When the popup closes, the market flag is set only if a subscription became active.
-            OpenVIPPurchaseMenu(baseTenjin => { if (MonoSingleton<PurchaseManager>.Instance.IsSubActive) CarUserDataManager.Instance.WillShowVIPMarket = true; });
+            OpenVIPPurchaseMenu(popup => { if (MonoSingleton<PurchaseManager>.Instance.IsSubActive) CarUserDataManager.Instance.WillShowVIPMarket = true; });
         }
 
         return show;
