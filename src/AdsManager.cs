@@ -89,7 +89,6 @@ public class AdsManager : MonoSingleton<AdsManager>
     /// </summary>
     public void InitializeSdk()
     {
-        var bannerAdUnit = _bannerAdUnits[0];
         MaxSdkCallbacks.OnSdkInitializedEvent += OnSdkInitializedEvent;
 
         MaxSdkAndroid.SetSdkKey("YOUR_APPLOVIN_SDK_KEY");
@@ -137,18 +136,18 @@ public class AdsManager : MonoSingleton<AdsManager>
     }
 
 
-    private void MaxSdkCallbacks_OnRewardedAdLoadFailedEvent(string arg1, int arg2)
+    private void MaxSdkCallbacks_OnRewardedAdLoadFailedEvent(string adUnitId, int errorCode)
     {
         rewardedBackOff.Start();
     }
 
-    private void MaxSdkCallbacks_OnInterstitialLoadFailedEvent(string arg1, int arg2)
+    private void MaxSdkCallbacks_OnInterstitialLoadFailedEvent(string adUnitId, int errorCode)
     {
         backOff.Start();
     }
 
 
-    private void MaxSdkCallbacks_OnBannerAdLoadedEvent(string obj)
+    private void MaxSdkCallbacks_OnBannerAdLoadedEvent(string adUnitId)
     {
         HasBanner = true;
 
@@ -307,8 +306,7 @@ public class AdsManager : MonoSingleton<AdsManager>
     {
         get
         {
-            var originTime = offGameTimestamp;
-            var offGameElapsedTime = DateTime.UtcNow.Subtract(originTime).TotalSeconds;
+            var offGameElapsedTime = DateTime.UtcNow.Subtract(offGameTimestamp).TotalSeconds;
             return offGameElapsedTime > 0 ? (int)offGameElapsedTime : 0;
         }
     }

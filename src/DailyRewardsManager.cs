@@ -248,11 +248,7 @@ public class DailyRewardsManager : MonoSingleton<DailyRewardsManager>
     {
         get
         {
-            DateTime savedTime = this.Timestamp;
-            DateTime currentTime = DateTime.UtcNow;
-            TimeSpan elapsedTime = currentTime.Subtract(savedTime);
-
-            double elapsedSeconds = elapsedTime.TotalSeconds;
+            double elapsedSeconds = DateTime.UtcNow.Subtract(this.Timestamp).TotalSeconds;
             // A saved time later than now gives zero, and the cast drops fractions. For example,
             // 90.7 s becomes 90.
             return elapsedSeconds <= 0 ? (ulong)0 : (ulong)elapsedSeconds;

@@ -57,8 +57,7 @@ public class FirebaseManager : MonoSingleton<FirebaseManager>
             return 25;
         }
         // The value is turned into a string and parsed back, so 25d comes out as 25f.
-        float delay = (float)FirebaseRemoteConfig.GetValue("int_ad_delay").DoubleValue;
-        return delay;
+        return (float)FirebaseRemoteConfig.GetValue("int_ad_delay").DoubleValue;
     }
 
     private string logText = String.Empty;

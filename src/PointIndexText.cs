@@ -72,9 +72,8 @@ public class PointIndexText : RGMonoBehaviour
   {
     iTween.Stop(gameObject);
     text.color = text.color.ChangeAlpha(1f);
-    var val = initialScale;
-    transform.localScale = val * 1.25f;
-    iTween.ScaleTo(gameObject, iTween.Hash("x", val.x, "y", val.y, "time", 0.25f, "easetype", iTween.EaseType.easeInSine));
+    transform.localScale = initialScale * 1.25f;
+    iTween.ScaleTo(gameObject, iTween.Hash("x", initialScale.x, "y", initialScale.y, "time", 0.25f, "easetype", iTween.EaseType.easeInSine));
   }
 
   #endregion
