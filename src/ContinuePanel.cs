@@ -282,7 +282,7 @@ public class ContinuePanel : RGMonoBehaviour
         SDKManager.Instance.OnADClick(AdFinished);
     }
 
-    private void OnRewardedLoaded(string obj)
+    private void OnRewardedLoaded(string adUnitId)
     {
         MonoSingleton<AdsManager>.Instance.ShowRewarded();
         MaxSdkCallbacks.OnRewardedAdLoadedEvent -= OnRewardedLoaded;

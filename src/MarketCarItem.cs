@@ -351,7 +351,7 @@ public class MarketCarItem : RGMonoBehaviour
 		RemoveEvents();
 	}	
 	
-	private void OnRewardedVideoReceivedRewardEvent(string adUnitId, MaxSdkBase.Reward label)
+	private void OnRewardedVideoReceivedRewardEvent(string adUnitId, MaxSdkBase.Reward reward)
 	{
 		itemDetail.AccumulatedValue++;
 		if (itemDetail.AccumulatedValue >= itemDetail.ValueToUnlock)

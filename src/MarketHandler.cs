@@ -53,16 +53,16 @@ public class MarketHandler : MonoBehaviour
 		
 		foreach (var data in carDetails)
 		{
-			MarketCarItem g = Instantiate(marketButtonTemplate);
-			g.transform.SetParent(contentTransform);
+			MarketCarItem marketButton = Instantiate(marketButtonTemplate);
+			marketButton.transform.SetParent(contentTransform);
 
-			g.transform.localScale = Vector3.one;
-			g.Index = ctr++;
-			g.Handler = this;
-			g.RubyBonus = rubyBonusButton;
-			marketButtons.Add(g);
+			marketButton.transform.localScale = Vector3.one;
+			marketButton.Index = ctr++;
+			marketButton.Handler = this;
+			marketButton.RubyBonus = rubyBonusButton;
+			marketButtons.Add(marketButton);
 
-			g.Setup(data, phasing);
+			marketButton.Setup(data, phasing);
 			phasing += phasingDiff;
 		}
 
@@ -93,8 +93,8 @@ public class MarketHandler : MonoBehaviour
 		var vipItem = marketButtons.First(p => p.itemDetail.UnlockType == CarUnlockType.VIP);
 		// HandleScroll matches scrollTo against car ids, so this list index plus one is used as an
 		// id: a VIP car at index 4 scrolls to id 5. First throws when there is no VIP car.
-		int prevItemIndex = marketButtons.IndexOf(vipItem) + 1;
-		StartCoroutine(HandleScroll(withAnim, prevItemIndex));
+		int vipItemId = marketButtons.IndexOf(vipItem) + 1;
+		StartCoroutine(HandleScroll(withAnim, vipItemId));
 	}
 
 	private IEnumerator HandleScroll(bool withAnim = true, int scrollTo = -1)
@@ -107,23 +107,22 @@ public class MarketHandler : MonoBehaviour
         yield return new WaitForEndOfFrame();
 		
 		float viewportWidthCount = 1.5f;
-		float y = viewportWidthCount;
 		// Index 1.5 maps to position 0 and Count minus 2.5 maps to 1, clamped: with 10 items,
 		// index 4 gives InverseLerp(1.5, 7.5, 4) ≈ 0.42.
-		float x = marketButtons.Count - viewportWidthCount  - 1;
+		float endIndex = marketButtons.Count - viewportWidthCount  - 1;
 		
 		if(withAnim)
 		{
 			iTween.ValueTo(gameObject, iTween.Hash(
 				"from", scrollRect.horizontalNormalizedPosition,
-				"to", Mathf.InverseLerp(y, x, index),
+				"to", Mathf.InverseLerp(viewportWidthCount, endIndex, index),
 				"time", 0.5f,
 				"easetype", iTween.EaseType.easeOutSine,
 				"onupdate", nameof(OnScrollUpdate)));
 		}
 		else
 		{
-			scrollRect.horizontalNormalizedPosition = Mathf.InverseLerp(y, x, index);
+			scrollRect.horizontalNormalizedPosition = Mathf.InverseLerp(viewportWidthCount, endIndex, index);
 		}
 
 		scrollRect.Rebuild(CanvasUpdate.LatePreRender);
@@ -167,8 +166,8 @@ public class MarketHandler : MonoBehaviour
 		if (unlockRandomButton.CanAfford())
 		{
 			SoundManager.PlaySound(AudioTypes.UnlockCar);
-			var randomButton = marketButtons.Where(o=>o.IsEligibleForRandom).ToList();
-			var car = randomButton.GetRandom();
+			var eligibleButtons = marketButtons.Where(o=>o.IsEligibleForRandom).ToList();
+			var car = eligibleButtons.GetRandom();
 			
 			// If no car is picked, nothing is spent, but the list still refreshes and scrolls.
 			if (car != null)

@@ -20,7 +20,7 @@ public class MissionsPopup : PopupBase
         buttons = new List<MissionButton>();
 
         var missions = MissionsManager.Instance.Missions.List;
-        var missions2 = new List<BaseMission>();
+        var shownMissions = new List<BaseMission>();
         for (int i = 0; i < missions.Count; i++)
         {
             if (missions[i].Type == MissionsType.MultiplayerCompleteRace)
@@ -29,12 +29,12 @@ public class MissionsPopup : PopupBase
             }
             else
             {
-                missions2.Add(missions[i]);
+                shownMissions.Add(missions[i]);
             }
         }
-        for (int i = 0; i < missions2.Count; i++)
+        for (int i = 0; i < shownMissions.Count; i++)
         {
-            var curMission = missions2[i];
+            var curMission = shownMissions[i];
             if (curMission.CompletionCheck())
             {
                 curMission.CompleteMission();

@@ -84,7 +84,7 @@ public class RubyBonusButton : RGMonoBehaviour
     }
 
 
-    private void OnRewardedVideoReceivedRewardEvent(string adUnitId, MaxSdkBase.Reward label)
+    private void OnRewardedVideoReceivedRewardEvent(string adUnitId, MaxSdkBase.Reward reward)
     {
         isRewarded = true;
     }
