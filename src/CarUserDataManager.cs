@@ -23,7 +23,7 @@ public class CarUserDataManager : MonoSingleton<CarUserDataManager>
     private static readonly string WillShowRoutineVIPPopupKey = "WillShowRoutineVIPPopup";
     private static readonly string WillShowVIPMarketKey = "WillShowVIPMarket";
     private static readonly string IsTutorialShownKey = "IsTutorialShown";
-    private static readonly string IsMultiplierUnlockedKey = "IsMultiplierUnlocked";
+    private static readonly string IsMultiplayerUnlockedKey = "IsMultiplierUnlocked";
     private static readonly string CurrentRankKey = "CurrentRank";
     private static readonly string SelectedCarIdKey = "SelectedCarId";
     private static readonly string GameplayTimeKey = "GameplayTime";
@@ -119,10 +119,10 @@ public class CarUserDataManager : MonoSingleton<CarUserDataManager>
         set { PlayerPrefs.SetInt(IsTutorialShownKey, value ? 1 : 0); }
     }
 
-    public bool IsMultiplierUnlocked
+    public bool IsMultiplayerUnlocked
     {
-        get { return PlayerPrefs.GetInt(IsMultiplierUnlockedKey, 0) == 1; }
-        set { PlayerPrefs.SetInt(IsMultiplierUnlockedKey, value ? 1 : 0); }
+        get { return PlayerPrefs.GetInt(IsMultiplayerUnlockedKey, 0) == 1; }
+        set { PlayerPrefs.SetInt(IsMultiplayerUnlockedKey, value ? 1 : 0); }
     }
 
     /// <summary>

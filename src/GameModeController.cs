@@ -20,13 +20,13 @@ public class GameModeController : MonoBehaviour
 
     public static bool IsMultiplayerSelected
     {
-        get { return CarUserDataManager.Instance.IsMultiplierUnlocked && PlayerPrefs.GetInt(MultiplayerSelectedKey, 0) == 1; }
+        get { return CarUserDataManager.Instance.IsMultiplayerUnlocked && PlayerPrefs.GetInt(MultiplayerSelectedKey, 0) == 1; }
         private set { PlayerPrefs.SetInt(MultiplayerSelectedKey, value ? 1 : 0); }
     }
 
     private void Start()
     {
-        transform.localScale = CarUserDataManager.Instance.IsMultiplierUnlocked ? Vector3.one : Vector3.zero;
+        transform.localScale = CarUserDataManager.Instance.IsMultiplayerUnlocked ? Vector3.one : Vector3.zero;
         UpdateIndicators();
     }
 
@@ -41,7 +41,7 @@ public class GameModeController : MonoBehaviour
 
     public void OnModeButtonTap()
     {
-        if (!CarUserDataManager.Instance.IsMultiplierUnlocked || GameManager.Instance.IsStarted)
+        if (!CarUserDataManager.Instance.IsMultiplayerUnlocked || GameManager.Instance.IsStarted)
             return;
 
         IsMultiplayerSelected = !IsMultiplayerSelected;

@@ -65,7 +65,7 @@ public class MenuButtons : RGMonoBehaviour
         PurchaseManager.Instance.OnPurchaseCompleted += OnPurchaseCompleted;
         PurchaseManager.Instance.OnPurchaseInitialized += OnPurchaseInit;
 
-        if (!CarUserDataManager.Instance.IsMultiplierUnlocked && MissionsManager.Instance.CompletedMissionCount > GameManager.Instance.GameSettings.MissionCountToUnlockMultiplayerMode - 1)
+        if (!CarUserDataManager.Instance.IsMultiplayerUnlocked && MissionsManager.Instance.CompletedMissionCount > GameManager.Instance.GameSettings.MissionCountToUnlockMultiplayerMode - 1)
         {
             UnlockMultiplayerMode();
         }
@@ -139,7 +139,7 @@ public class MenuButtons : RGMonoBehaviour
             {
                 rightButtons.ElementAt(0).HideNotification();
             }
-            if (!CarUserDataManager.Instance.IsMultiplierUnlocked && MissionsManager.Instance.CompletedMissionCount > GameManager.Instance.GameSettings.MissionCountToUnlockMultiplayerMode - 1)
+            if (!CarUserDataManager.Instance.IsMultiplayerUnlocked && MissionsManager.Instance.CompletedMissionCount > GameManager.Instance.GameSettings.MissionCountToUnlockMultiplayerMode - 1)
             {
                 UnlockMultiplayerMode();
             }
@@ -185,7 +185,7 @@ public class MenuButtons : RGMonoBehaviour
 
     public void UnlockMultiplayerMode()
     {
-        CarUserDataManager.Instance.IsMultiplierUnlocked = true;
+        CarUserDataManager.Instance.IsMultiplayerUnlocked = true;
 
         StartCoroutine(gameModeController.UnlockWithAnimation());
 

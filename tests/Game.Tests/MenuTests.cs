@@ -148,7 +148,7 @@ public class MenuTests
 
         Do("tap MenuButtons.OnMissonsButtonTap", "wait 1", "tap MissionButton.ClaimButtonPressed 5", "wait 1",
             "tap MissionsPopup.CloseButtonPressed", "wait 1");
-        Assert.True(CarUserDataManager.Instance.IsMultiplierUnlocked);
+        Assert.True(CarUserDataManager.Instance.IsMultiplayerUnlocked);
         Assert.Equal(Vector3.one, mode.transform.localScale);
         Do("tap GameModeController.OnModeButtonTap");
         Assert.True(GameModeController.IsMultiplayerSelected);
