@@ -1,4 +1,4 @@
-// Jobs 18-23, the library parts: the scene's object pool; the parts the game scene does not use are
+// The library parts: the scene's object pool; the parts the game scene does not use are
 // built from the least objects they need, as a scene would hold them.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// The run (jobs 2-8): the scene the host builds, driven with taps, holds and releases as the player
+// The run: the scene the host builds, driven with taps, holds and releases as the player
 // gives them. The test only decides when to hold and release, from where the car is; the game drives.
 using System;
 using System.Linq;

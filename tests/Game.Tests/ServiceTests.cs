@@ -1,4 +1,4 @@
-// Jobs 15-17 (channel ads, remote config, sounds and haptics) through the scene the host builds.
+// The services (channel ads, remote config, sounds and haptics) through the scene the host builds.
 using System;
 using System.Collections.Generic;
 using System.Linq;
