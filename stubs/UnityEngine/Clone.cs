@@ -28,7 +28,7 @@ namespace UnityEngine
             var src = srcGo.transform; var t = go.transform;
             t.position = src.position; t.rotation = src.rotation;
             if (go.activeInHierarchy) Engine.ActivateTree(go);
-            return original is GameObject ? (Object)go : (Object)map[original];
+            return original is GameObject ? go : (Object)map[original];
         }
 
         static GameObject CloneTree(GameObject src, Dictionary<object, object> map)

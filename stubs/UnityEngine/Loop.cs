@@ -59,8 +59,8 @@ namespace UnityEngine
             var m = Get(target.GetType(), name, withArg);
             if (m == null) return false;
             try { m.Invoke(target, m.GetParameters().Length == 1 ? new[] { arg } : null); }
-            catch (TargetInvocationException x) { Debug.LogException(x.InnerException ?? x); }
-            catch (Exception x) { Debug.LogException(x); }
+            catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
+            catch (Exception e) { Debug.LogException(e); }
             return true;
         }
         internal static void Send(MonoBehaviour mb, string name) => Call(mb, name, false, null);
@@ -256,9 +256,9 @@ namespace UnityEngine
                     if (c.stack.Count == 0) c.done = true;
                     continue;
                 }
-                var y = top.Current;
+                var yielded = top.Current;
                 c.frame = Time.frameCount;
-                switch (y)
+                switch (yielded)
                 {
                     case WaitForSeconds w: c.wait = Coroutine.Wait.Seconds; c.until = Time.timeAsDouble + w.m_Seconds; return;
                     case WaitForEndOfFrame _: c.wait = Coroutine.Wait.EndOfFrame; return;
@@ -299,8 +299,7 @@ namespace UnityEngine
         // ---- the per-frame messages ----
         internal static void StartPending()
         {
-            var list = behaviours.ToArray();
-            foreach (var mb in list)
+            foreach (var mb in behaviours.ToArray())
                 if (mb.alive && !mb.started && mb.enabledCalled)
                 {
                     mb.started = true;
@@ -310,8 +309,7 @@ namespace UnityEngine
 
         internal static void Broadcast(string message)
         {
-            var list = behaviours.ToArray();
-            foreach (var mb in list)
+            foreach (var mb in behaviours.ToArray())
                 if (mb.alive && mb.started && mb.enabledCalled) Messages.Send(mb, message);
         }
 

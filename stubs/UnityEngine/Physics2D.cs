@@ -51,8 +51,8 @@ namespace UnityEngine
         public Rigidbody2D attachedRigidbody => gameObject?.GetComponentInParent<Rigidbody2D>(true);
         internal bool Active => alive && m_Enabled && gameObject.activeInHierarchy;
         internal Vector2 Center => transform.TransformPoint(offset);
-        [NonSerialized] internal Vector2 wc;
-        [NonSerialized] internal float br;
+        [NonSerialized] internal Vector2 worldCenter;
+        [NonSerialized] internal float boundingRadius;
         internal abstract void Prepare(); // world shape for this step
         internal abstract bool Overlaps(Circle c);
         internal abstract bool Overlaps(Box b);
@@ -66,7 +66,7 @@ namespace UnityEngine
     {
         public float radius = 0.5f;
         [NonSerialized] Circle Shape;
-        internal override void Prepare() { var s = transform.lossyScale; Shape = new Circle(Center, radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y))); wc = Shape.c; br = Shape.r; }
+        internal override void Prepare() { var s = transform.lossyScale; Shape = new Circle(Center, radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y))); worldCenter = Shape.c; boundingRadius = Shape.r; }
         internal override bool Overlaps(Circle o) { var c = Shape; float r = c.r + o.r; return (c.c - o.c).sqrMagnitude < r * r; }
         internal override bool Overlaps(Box b) => Physics2D.CircleBox(Shape, b);
         internal override bool Overlaps(Collider2D other) => other.Overlaps(Shape);
@@ -80,7 +80,7 @@ namespace UnityEngine
         {
             var s = transform.lossyScale; var r = transform.rotation;
             Shape = new Box { c = Center, ux = ((Vector2)(r * Vector3.right)).normalized, uy = ((Vector2)(r * Vector3.up)).normalized, hx = size.x * Math.Abs(s.x) / 2f, hy = size.y * Math.Abs(s.y) / 2f };
-            wc = Shape.c; br = (float)Math.Sqrt(Shape.hx * Shape.hx + Shape.hy * Shape.hy);
+            worldCenter = Shape.c; boundingRadius = (float)Math.Sqrt(Shape.hx * Shape.hx + Shape.hy * Shape.hy);
         }
         internal override bool Overlaps(Circle c) => Physics2D.CircleBox(c, Shape);
         internal override bool Overlaps(Box b) => Physics2D.BoxBox(Shape, b);
@@ -201,8 +201,8 @@ namespace UnityEngine
                     if (bb == ba) continue;
                     bool bMoves = bb != null && bb.Moves;
                     if (bMoves && now.Contains((b, a))) continue;
-                    float r = a.br + b.br;
-                    if ((a.wc - b.wc).sqrMagnitude > r * r || !a.Overlaps(b)) continue;
+                    float r = a.boundingRadius + b.boundingRadius;
+                    if ((a.worldCenter - b.worldCenter).sqrMagnitude > r * r || !a.Overlaps(b)) continue;
                     now.Add((a, b));
                     if (!contacts.Contains((a, b)) && !contacts.Contains((b, a))) entered.Add((a, b));
                 }
