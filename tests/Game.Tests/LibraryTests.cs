@@ -136,16 +136,16 @@ public class LibraryTests
     {
         StartScene();
         Assert.Same(Tenjin.getInstance("TENJIN_API_KEY"), TenjinSDKManager.Instance.BaseTenjin);
-        var key = Tenjin.getInstance("lib-key");
-        var secret = Tenjin.getInstance("lib-key", "secret");
-        Assert.NotSame(key, secret);
-        Assert.Equal(("lib-key", "secret"), (secret.ApiKey, secret.SharedSecret));
+        var keyOnly = Tenjin.getInstance("lib-key");
+        var withSecret = Tenjin.getInstance("lib-key", "secret");
+        Assert.NotSame(keyOnly, withSecret);
+        Assert.Equal(("lib-key", "secret"), (withSecret.ApiKey, withSecret.SharedSecret));
         GameManager.RestartGame(); // reloads the scene
         GameHost.Frames(1);
-        Assert.True(key && secret); // kept across the load
-        Assert.Same(key, Tenjin.getInstance("lib-key"));
-        Assert.Same(secret, Tenjin.getInstance("lib-key", "secret"));
-        Assert.NotSame(secret, Tenjin.getInstance("lib-key", "other"));
+        Assert.True(keyOnly && withSecret); // kept across the load
+        Assert.Same(keyOnly, Tenjin.getInstance("lib-key"));
+        Assert.Same(withSecret, Tenjin.getInstance("lib-key", "secret"));
+        Assert.NotSame(withSecret, Tenjin.getInstance("lib-key", "other"));
     }
 
     static OnScreenJoystick Joystick()

@@ -1,4 +1,4 @@
-// The menu jobs (launch, missions, daily rewards, car market, VIP, settings, consent and its links)
+// The menus (launch, missions, daily rewards, car market, VIP, settings, consent and its links)
 // through the scene the host builds, with the player's data kept in a prefs file between launches.
 using System;
 using System.Collections.Generic;

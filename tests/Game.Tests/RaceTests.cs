@@ -130,8 +130,8 @@ public class RaceTests
         var trail = Player.GetComponentsInChildren<TrailRenderer>(true).First(t => t.name == "carTrail");
         Assert.NotEqual(Color.white, trail.startColor);
 
-        int turns = Player.PerfectStreak; // a late release misses the window
-        Drive(() => Player.PerfectStreak != turns, releaseDistance: 1.6f);
+        int streak = Player.PerfectStreak; // a late release misses the window
+        Drive(() => Player.PerfectStreak != streak, releaseDistance: 1.6f);
         Assert.Equal(0, Player.PerfectStreak);
         Assert.False(RacingManager.Instance.IsFeverMode);
         Assert.Same(Player.CarDetails.Image, Player.GetComponent<SpriteRenderer>().sprite);
